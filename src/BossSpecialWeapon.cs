@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour yet; Start and Update are empty.
+/// </summary>
+public class BossSpecialWeapon : MonoBehaviour {
+	
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

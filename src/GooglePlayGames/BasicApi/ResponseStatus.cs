@@ -1,0 +1,16 @@
+#if UNITY_ANDROID || UNITY_IPHONE || NACL
+
+namespace GooglePlayGames.BasicApi
+{
+  public enum ResponseStatus
+  {
+    Success = 1,
+    SuccessWithStale = 2,
+    LicenseCheckFailed = -1,
+    InternalError = -2,
+    NotAuthorized = -3,
+    VersionUpdateRequired = -4,
+    Timeout = -5
+  }
+}
+#endif
