@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.YieldInstruction (Unity engine, not available here).
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+}
