@@ -226,17 +226,17 @@ public class GameOverControl : MonoBehaviour
 		if(GodController.arcGold > 0)
 		{
 			int tempMultiplier = GodController.level/2;
-			string tempString = "x" + (GodController.level/2).ToString();
+			string multiplierLabel = "x" + (GodController.level/2).ToString();
 
 			if(GodController.hasWon)
 			{
 				tempMultiplier =  GodController.level;
-				tempString = "x" + GodController.level.ToString();
+				multiplierLabel = "x" + GodController.level.ToString();
 			}
 
 			if(GodController.arcGold > 0)
 			{
-				unlockAwardControl.InsertGold(GodController.arcGold*(GodController.difficulty+1)*tempMultiplier, tempString);
+				unlockAwardControl.InsertGold(GodController.arcGold*(GodController.difficulty+1)*tempMultiplier, multiplierLabel);
 			}
 		}
 

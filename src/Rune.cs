@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class Rune : MonoBehaviour
 {
+	public static class types { public const int Decider = 6; }   // runeType 6: neutral rune either side can claim
 	public int runeType;
 	public Trap parentTrap;
 	public int uses = 1;

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 
 public class TowerAI : MonoBehaviour
 {
+    public static class CRITEFFECT { public const int NONE = 0; }   // attacker 0: the boss-hit cap, as BossActivator passes
     public int towerNumber;
     public GameObject spawnUnit;
     public GameObject championUnit;

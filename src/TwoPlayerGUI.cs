@@ -112,7 +112,7 @@ public class TwoPlayerGUI {
 		}
 	}
 	
-	public void ButtonsOn(string bTxt1, Color col, string bTxt2) {
+	public void ButtonsOn(string bTxt1, Color col, string bTxt2 = "READY") {
 		coinButton.GetComponent<SpriteRenderer>().enabled = true;
 		coinButtonText.text = bTxt1;
 		readyButton.GetComponent<SpriteRenderer>().enabled = true;

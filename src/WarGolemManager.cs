@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Stores;
 
 /// <summary>
 /// Arena mode. Each round deals runes, and the Decider runes on the board at round end choose which
@@ -150,7 +149,7 @@ public class WarGolemManager : MonoBehaviour {
 
 		foreach(GameObject go in gos) {
 			if(go != null) {
-				go.GetComponent<PlayerAI>().Damage(megaDmg, megaCrit, hitSounds[UnityEngine.Random.Range(0,hitSounds.Length)]);
+				go.GetComponent<PlayerAI>().Damage(megaDmg, megaCrit, hitSounds[UnityEngine.Random.Range(0,hitSounds.Length)], 0);
 			}
 		}
 

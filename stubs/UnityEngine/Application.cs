@@ -8,6 +8,10 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 
+        /// <summary>The build's version and identifier: here, those of the game's assembly.</summary>
+        public static string version { get { return typeof(Application).Assembly.GetName().Version.ToString(2); } }
+        public static string identifier { get { return typeof(Application).Assembly.GetName().Name; } }
+
         /// <summary>True once the game asked to quit.</summary>
         public static bool quitRequested { get; private set; }
 

@@ -17,6 +17,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
+        public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
     }
 }

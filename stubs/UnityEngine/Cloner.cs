@@ -63,14 +63,14 @@ namespace UnityEngine
             {
                 if (c is Transform || c.destroyed) continue;
                 Component n = (Component)Activator.CreateInstance(c.GetType(), true);
-                n.go = copy;
+                n.owner = copy;
                 copy.components.Add(n);
                 map[c] = n;
                 pairs.Add(new[] { c, n });
             }
             foreach (Transform child in source.transform.children)
             {
-                GameObject cc = Copy(child.go, map, pairs);
+                GameObject cc = Copy(child.owner, map, pairs);
                 cc.transform.parentT = copy.transform;
                 copy.transform.children.Add(cc.transform);
             }

@@ -9,7 +9,7 @@ namespace UnityEngine
 
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 
-        public Rigidbody attachedRigidbody { get { return go.GetComponentInParent<Rigidbody>(); } }
+        public Rigidbody attachedRigidbody { get { return owner.GetComponentInParent<Rigidbody>(); } }
 
         /// <summary>The world-space box around the shape.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }

@@ -3,23 +3,23 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        internal GameObject go;
+        internal GameObject owner;
 
-        public GameObject gameObject { get { return go; } }
-        public Transform transform { get { return go.transform; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public override string name { get { return go.name; } set { go.name = value; } }
+        public GameObject gameObject { get { return owner; } }
+        public Transform transform { get { return owner.transform; } }
+        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+        public override string name { get { return owner.name; } set { owner.name = value; } }
 
-        public bool CompareTag(string tag) { return go.CompareTag(tag); }
-        public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(System.Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+        public bool CompareTag(string tag) { return owner.CompareTag(tag); }
+        public T GetComponent<T>() { return owner.GetComponent<T>(); }
+        public Component GetComponent(System.Type type) { return owner.GetComponent(type); }
+        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
     }
 }

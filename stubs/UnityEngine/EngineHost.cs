@@ -56,7 +56,7 @@ namespace UnityEngine
 
         // ---- objects ----
 
-        internal static void Register(GameObject go) { live.Add(go); }
+        internal static void Register(GameObject owner) { live.Add(owner); }
 
         internal static IEnumerable<GameObject> LiveObjects() { return live.ToArray(); }
 
@@ -74,10 +74,10 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb == null || c.go.isAsset) return;
+            if (mb == null || c.owner.isAsset) return;
             behaviours.Add(mb);
             if (building > 0) pendingWake.Add(mb);
-            else if (c.go.activeInHierarchy) Wake(mb);
+            else if (c.owner.activeInHierarchy) Wake(mb);
         }
 
         /// <summary>
@@ -98,14 +98,14 @@ namespace UnityEngine
                 MonoBehaviour[] wake = pendingWake.ToArray();
                 pendingWake.Clear();
                 foreach (MonoBehaviour mb in wake)
-                    if (!mb.destroyed && mb.go.activeInHierarchy) Wake(mb);
+                    if (!mb.destroyed && mb.owner.activeInHierarchy) Wake(mb);
             }
         }
 
         /// <summary>Makes a prefab: an object (with its children) that is not in the scene and runs no script, for Instantiate.</summary>
-        public static GameObject Asset(GameObject go)
+        public static GameObject Asset(GameObject owner)
         {
-            foreach (GameObject g in go.Subtree())
+            foreach (GameObject g in owner.Subtree())
             {
                 g.isAsset = true;
                 live.Remove(g);
@@ -115,7 +115,7 @@ namespace UnityEngine
                     pendingWake.Remove(c as MonoBehaviour);
                 }
             }
-            return go;
+            return owner;
         }
 
         /// <summary>A new prefab with the given name.</summary>
@@ -148,7 +148,7 @@ namespace UnityEngine
                 mb.fixedUpdateCall = mb.Message("FixedUpdate");
                 Send(mb, "Awake");
             }
-            if (!mb.destroyed && mb.enabled && mb.go.activeInHierarchy && !mb.onEnableCalled)
+            if (!mb.destroyed && mb.enabled && mb.owner.activeInHierarchy && !mb.onEnableCalled)
             {
                 mb.onEnableCalled = true;
                 Send(mb, "OnEnable");
@@ -179,7 +179,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(MonoBehaviour mb)
         {
-            if (!mb.awoken || !mb.go.activeInHierarchy) return;
+            if (!mb.awoken || !mb.owner.activeInHierarchy) return;
             if (mb.enabled && !mb.onEnableCalled) { mb.onEnableCalled = true; Send(mb, "OnEnable"); }
             else if (!mb.enabled && mb.onEnableCalled) { mb.onEnableCalled = false; Send(mb, "OnDisable"); }
         }
@@ -220,7 +220,7 @@ namespace UnityEngine
                     if (mb.onEnableCalled) { mb.onEnableCalled = false; Send(mb, "OnDisable"); }
                 }
                 RemoveComponent(comp);
-                comp.go.components.Remove(comp);
+                comp.owner.components.Remove(comp);
                 return;
             }
             obj.destroyed = true;
@@ -276,7 +276,7 @@ namespace UnityEngine
             if (EchoLog) Console.Error.WriteLine(text);
         }
 
-        static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.awoken && mb.enabled && mb.go.activeInHierarchy; }
+        static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.awoken && mb.enabled && mb.owner.activeInHierarchy; }
 
         // ---- frames ----
 
@@ -289,19 +289,19 @@ namespace UnityEngine
             if (Time.deltaTime > 0f)
             {
                 foreach (MonoBehaviour mb in behaviours.ToArray())
-                    if (mb.fixedUpdateCall != null && mb.started && Runs(mb)) Call(mb, mb.fixedUpdateCall);
+                    if (mb.fixedUpdateCall != null && mb.startCalled && Runs(mb)) Call(mb, mb.fixedUpdateCall);
                 Physics.Simulate(Time.deltaTime);
             }
             Input.SendMouseDown();
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.updateCall != null && mb.started && Runs(mb)) Call(mb, mb.updateCall);
+                if (mb.updateCall != null && mb.startCalled && Runs(mb)) Call(mb, mb.updateCall);
             RunInvokes();
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 foreach (Coroutine c in mb.coroutines.ToArray())
                     if (!mb.destroyed) c.Step();
             RunStarts();
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.lateUpdateCall != null && mb.started && Runs(mb)) Call(mb, mb.lateUpdateCall);
+                if (mb.lateUpdateCall != null && mb.startCalled && Runs(mb)) Call(mb, mb.lateUpdateCall);
             Renderer.CheckVisibility();
             EndOfFrame();
         }
@@ -321,8 +321,8 @@ namespace UnityEngine
                 any = false;
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                 {
-                    if (mb.started || !Runs(mb)) continue;
-                    mb.started = true;
+                    if (mb.startCalled || !Runs(mb)) continue;
+                    mb.startCalled = true;
                     any = true;
                     Send(mb, "Start");
                 }

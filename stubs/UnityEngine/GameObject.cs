@@ -26,7 +26,7 @@ namespace UnityEngine
         {
             this.name = name;
             Transform t = new Transform();
-            t.go = this;
+            t.owner = this;
             components.Add(t);
             if (live) EngineHost.Register(this);
             else isAsset = true;
@@ -44,7 +44,7 @@ namespace UnityEngine
             {
                 if (destroyed || isAsset) return false;
                 for (Transform t = transform; t != null; t = t.parentT)
-                    if (!t.go.active) return false;
+                    if (!t.owner.active) return false;
                 return true;
             }
         }
@@ -78,7 +78,7 @@ namespace UnityEngine
 
         static void AddSubtree(Transform t, List<GameObject> list)
         {
-            list.Add(t.go);
+            list.Add(t.owner);
             foreach (Transform c in t.children) AddSubtree(c, list);
         }
 
@@ -87,7 +87,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
-            c.go = this;
+            c.owner = this;
             components.Add(c);
             EngineHost.ComponentAdded(c);
             return c;
@@ -139,7 +139,7 @@ namespace UnityEngine
         {
             for (Transform t = transform; t != null; t = t.parentT)
             {
-                T c = t.go.GetComponent<T>();
+                T c = t.owner.GetComponent<T>();
                 if (c != null) return c;
             }
             return default(T);

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started, onEnableCalled;
+        internal bool awoken, startCalled, onEnableCalled;
         internal Action updateCall, lateUpdateCall, fixedUpdateCall;
         internal readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();

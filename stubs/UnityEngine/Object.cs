@@ -74,9 +74,9 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component) go = ((Component)target).gameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+            GameObject owner = target as GameObject;
+            if (owner == null && target is Component) owner = ((Component)target).gameObject;
+            if (owner != null) owner.transform.root.gameObject.keepOnLoad = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }

@@ -35,12 +35,14 @@ namespace UnityEngine
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
-            List<GameObject> subtree = go.Subtree();
+            List<GameObject> subtree = owner.Subtree();
             List<bool> before = new List<bool>();
             foreach (GameObject g in subtree) before.Add(g.activeInHierarchy);
             if (parentT != null) parentT.children.Remove(this);
             parentT = p;
             if (p != null) p.children.Add(this);
+            // A child of a prefab is part of the prefab.
+            if (p != null && p.owner.isAsset && !owner.isAsset) EngineHost.Asset(owner);
             if (worldPositionStays)
             {
                 position = pos;
@@ -126,7 +128,7 @@ namespace UnityEngine
             {
                 Transform next = null;
                 foreach (Transform c in t.children)
-                    if (c.go.name == part) { next = c; break; }
+                    if (c.owner.name == part) { next = c; break; }
                 if (next == null) return null;
                 t = next;
             }
@@ -140,7 +142,7 @@ namespace UnityEngine
             return false;
         }
 
-        internal string Path() { return parentT == null ? go.name : parentT.Path() + "/" + go.name; }
+        internal string Path() { return parentT == null ? owner.name : parentT.Path() + "/" + owner.name; }
 
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
     }
