@@ -312,9 +312,14 @@ public static class GodController {
 		skillTokens = PlayerPrefs.GetInt("UPGRADEtokens", 0);
 		LoadSkillUnlocks();
 
-		// Feature unlocks, contracts and a saved purchase (slot 16)
+		// Feature unlocks, contracts and a saved purchase (slot 16); unregistered unless one is saved
+		ISREGISTERED = 0;
+		GAMEUNLOCK = new GameUnlock();
 		GAMEUNLOCK.LoadGame();
 
+		upgradeResource = new UpgradeResource();
+		buyValue = new UpgradeResource();
+		sellValue = new UpgradeResource();
 		upgradeResource.SetSavename(SAVEresources);
 		upgradeResource.LoadGame();
 		buyValue.SetSavename(SAVEbuyvalue);
