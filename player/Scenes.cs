@@ -5,8 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// The objects of the scenes the start program knows, built as Unity would load them: the first
-/// scene (NRSplash), the Loading scene, and the start screen (StartGame) with its menus, their named
-/// buttons and texts. Scenes are not otherwise written; for any other scene it says which was loaded.
+/// scene (NRSplash, with the singletons that keep themselves across scenes: audio, medals and the
+/// ad-free clock that the store shows), the Loading scene, and the start screen (StartGame) with its
+/// menus, their named buttons and texts. Scenes are not otherwise written; for any other scene it says which was loaded.
 /// </summary>
 public static class Scenes
 {
@@ -25,6 +26,9 @@ public static class Scenes
         audio.audSource = audio.gameObject.AddComponent<AudioSource>();
         audio.musSource = audio.gameObject.AddComponent<AudioSource>();
         new GameObject("_MedalSystem").AddComponent<MedalSystem>();
+        AdFreeClock clock = new GameObject("_AdFreeClock").AddComponent<AdFreeClock>();
+        clock.clockText = new GameObject("AdFreeTime").AddComponent<TextMesh>();
+        clock.clockText.transform.SetParent(clock.transform);
     }
 
     static void BuildStartGame()
