@@ -158,7 +158,7 @@ public static class GodController {
 	/// Index = dice face (DiceMasterControl pools: blue 1 5, red 0 2 6 8 10, green 3 9 11 12,
 	/// yellow 4 7, purple 13 14) = status effect number (fxNum) = skill number below 16.
 	/// </summary>
-	static readonly BulletBonus[] baseBulletStats = MakeBulletStats();
+	static BulletBonus[] baseBulletStats = MakeBulletStats();
 	public static BulletBonus[] BulletStats = CopyBullets(baseBulletStats.Length);
 	public static int maxBulletArrayLength = BulletStats.Length;
 	/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
@@ -28,13 +29,61 @@ public abstract class GameTest
 
     protected GameTest()
     {
-        EngineHost.Reset();
+        NewProcess();
         PlayerPrefs.FilePath = null;
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(1);
         AdsStandIn.Clear();
         StoreStandIn.Clear();
         builders = new Dictionary<string, Action>();
+    }
+
+    /// <summary>
+    /// The game as a new process finds it: no objects, and the game's static fields (GodController's
+    /// state, the singletons) at their first values, as their static initializers set them. PlayerPrefs,
+    /// the saved game, stay.
+    /// </summary>
+    public static void NewProcess()
+    {
+        EngineHost.Reset();
+        foreach (KeyValuePair<FieldInfo, object> f in firstValues) f.Key.SetValue(null, Copy(f.Value, new Dictionary<object, object>()));
+    }
+
+    /// <summary>The game's static fields as the process first had them (the game's own types are in the global namespace).</summary>
+    static readonly Dictionary<FieldInfo, object> firstValues = FirstValues();
+
+    static Dictionary<FieldInfo, object> FirstValues()
+    {
+        Dictionary<FieldInfo, object> values = new Dictionary<FieldInfo, object>();
+        foreach (Type t in typeof(GodController).Assembly.GetTypes())
+        {
+            if (!string.IsNullOrEmpty(t.Namespace) || t.ContainsGenericParameters) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly) values[f] = Copy(f.GetValue(null), new Dictionary<object, object>());
+        }
+        return values;
+    }
+
+    /// <summary>A deep copy of plain data; engine objects and delegates are kept as they are.</summary>
+    static object Copy(object v, Dictionary<object, object> done)
+    {
+        if (v == null || v is string || v.GetType().IsValueType || v is UnityEngine.Object || v is Delegate || v is Type) return v;
+        object copy;
+        if (done.TryGetValue(v, out copy)) return copy;
+        Array a = v as Array;
+        if (a != null)
+        {
+            Array c = (Array)a.Clone();
+            done[v] = c;
+            for (int i = 0; i < a.Length; i++) c.SetValue(Copy(a.GetValue(i), done), i);
+            return c;
+        }
+        copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+        done[v] = copy;
+        for (Type t = v.GetType(); t != null; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                f.SetValue(copy, Copy(f.GetValue(v), done));
+        return copy;
     }
 
     /// <summary>Builds this scene's objects whenever the game loads it.</summary>

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// What the start tests share: a new launch of the game as a new process finds it, the unlocks a
+/// saved game holds, and what the player sees on the start screen.
+/// </summary>
+public static class StartScenes
+{
+    /// <summary>The game as a new process finds it (PlayerPrefs, the saved game, stay).</summary>
+    public static void NewProcess() { GameTest.NewProcess(); }
+
+    /// <summary>Saves these unlock slots at 999, as the game saves progress (GameUnlock.SaveGame).</summary>
+    public static void SavedUnlocks(params int[] slots)
+    {
+        GameUnlock unlocks = new GameUnlock();
+        foreach (int slot in slots) unlocks.SetUnlock(slot, 999);
+        unlocks.SaveGame();
+    }
+
+    /// <summary>The texts on screen, as the start program prints them.</summary>
+    public static List<string> Shown() { return Scenes.TextsOnScreen(); }
+}
