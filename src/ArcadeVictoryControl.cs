@@ -1009,27 +1009,32 @@ public class ArcadeVictoryControl : MonoBehaviour {
         PlayerPrefs.SetInt("SAVElevel" + GodController.difficulty.ToString(), GodController.level);
         GodController.SAVEgold[GodController.difficulty] = GodController.arcGold;
         PlayerPrefs.SetInt("SAVEgold" + GodController.difficulty.ToString(), GodController.arcGold);
-        // Only filled slots with a valid sprite are written.
+        // Filled slots with a valid sprite save their number and the others 0 (empty), so a
+        // power-up spent since the last save is not restored with the run.
         if (GodController.powerUP1bns.initTime != 0f && GodController.powerUP1bns.spriteNum >= 0)
         {
             GodController.SAVEpower1[GodController.difficulty] = GodController.powerUP1bns.number;
             PlayerPrefs.SetInt("SAVEpower1" + GodController.difficulty.ToString(), GodController.powerUP1bns.number);
         }
+        else { GodController.SAVEpower1[GodController.difficulty] = 0; PlayerPrefs.SetInt("SAVEpower1" + GodController.difficulty.ToString(), 0); }
         if (GodController.powerUP2bns.initTime != 0f && GodController.powerUP2bns.spriteNum >= 0)
         {
             GodController.SAVEpower2[GodController.difficulty] = GodController.powerUP2bns.number;
             PlayerPrefs.SetInt("SAVEpower2" + GodController.difficulty.ToString(), GodController.powerUP2bns.number);
         }
+        else { GodController.SAVEpower2[GodController.difficulty] = 0; PlayerPrefs.SetInt("SAVEpower2" + GodController.difficulty.ToString(), 0); }
         if (GodController.powerUP3bns.initTime != 0f && GodController.powerUP3bns.spriteNum >= 0)
         {
             GodController.SAVEpower3[GodController.difficulty] = GodController.powerUP3bns.number;
             PlayerPrefs.SetInt("SAVEpower3" + GodController.difficulty.ToString(), GodController.powerUP3bns.number);
         }
+        else { GodController.SAVEpower3[GodController.difficulty] = 0; PlayerPrefs.SetInt("SAVEpower3" + GodController.difficulty.ToString(), 0); }
         if (GodController.powerUP4bns.initTime != 0f && GodController.powerUP4bns.spriteNum >= 0)
         {
             GodController.SAVEpower4[GodController.difficulty] = GodController.powerUP4bns.number;
             PlayerPrefs.SetInt("SAVEpower4" + GodController.difficulty.ToString(), GodController.powerUP4bns.number);
         }
+        else { GodController.SAVEpower4[GodController.difficulty] = 0; PlayerPrefs.SetInt("SAVEpower4" + GodController.difficulty.ToString(), 0); }
         GodController.SAVEsoldier[GodController.difficulty] = GodController.soldierLevel;
         PlayerPrefs.SetInt("SAVEsoldier" + GodController.difficulty.ToString(), GodController.soldierLevel);
         GodController.SAVEbuff[GodController.difficulty] = GodController.buffLevel;
