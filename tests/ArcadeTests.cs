@@ -30,7 +30,6 @@ public class ArcadeTests : GameTest
             Scene(scene, () => Scenes.Build(scene));
         }
         foreach (string name in new[] { "ArcadeGo", "Unlocks", "Tutorial", "Feedback" }) Scene(name, () => { });
-
     }
 
     void Scene(string name, Action build) { OnScene(name, () => { loaded.Add(name); build(); }); }
