@@ -81,11 +81,11 @@ public class ArmySelector : MonoBehaviour {
 				// Two-player mode accepts only unlocked armies; a locked one just plays a tap.
 				if (choices [chosen].CheckUnlocked () > 0) {
 					if (faction == "Friendly") {
-						// Player 1 (Friendly) uses ids 2, 5, 9 and 13 on the bottom towers, while
+						// Player 1 (Friendly) uses ids 1, 5, 9 and 13 on the bottom towers, while
 						// player 2 uses 3, 7, 11 and 15 on the top towers.
 						switch (chosen) {
 						case 0:
-							int iHUMAN = 2;
+							int iHUMAN = 1;
 							GodController.botTowerRightArmy = iHUMAN;
 							GodController.botTowerCenterArmy = iHUMAN;
 							GodController.botTowerLeftArmy = iHUMAN;

@@ -1729,6 +1729,8 @@ public class GameController : MonoBehaviour {
 
             } else if (GodController.tutorialState == 2) {
                 TutorialPopup tp = tutorialWindowRef.GetComponent<TutorialPopup>();
+                // Next brings the player here before step 1's timer does, and hides itself.
+                tp.SetSkipButton(true);
 
                 fsmc.ForceReady();
                 tp.Draw3Arrows(new Vector3(-1.5f, 4.35f, -5f), new Vector3(0f, 0f, -90f), new Vector3(-1.5f, 3.51f, -5f), new Vector3(0f, 0f, -90f), new Vector3(-1.5f, 2.65f, -5f), new Vector3(0f, 0f, -90f), true);

@@ -110,9 +110,13 @@ public static class GodController {
 	public static int botTowerLeftArmy;
 	public static int botTowerCenterArmy;
 	public static int botTowerRightArmy;
-	public static int topTowerLeftArmy;
-	public static int topTowerCenterArmy;
-	public static int topTowerRightArmy;
+	/// <summary>
+	/// The top towers start as the human enemy towers (TowerMaker army 2, HumansEnemy1): only
+	/// arcade and two-player choose them, so the tutorial and campaign battles build these.
+	/// </summary>
+	public static int topTowerLeftArmy = 2;
+	public static int topTowerCenterArmy = 2;
+	public static int topTowerRightArmy = 2;
 	public static int[] friendCol = new int[3];
 	public static int[] enemyCol = new int[3];
 	public static int[] fCasualties = new int[3];

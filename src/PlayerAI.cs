@@ -837,7 +837,8 @@ public class PlayerAI : MonoBehaviour
     /// </summary>
     void Dead()
     {
-        if (atHome == true)
+        // A home tower that fell while the unit passed through it sends no OnTriggerExit.
+        if (atHome == true && atHome_ref != null)
         {
             atHome_ref.GetComponent<TowerAI>().LeaveHome();
         }

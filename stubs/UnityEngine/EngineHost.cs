@@ -17,6 +17,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<Collider> colliders = new List<Collider>();
         static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static readonly Queue<Touch[]> touchFrames = new Queue<Touch[]>();
         static int building;
@@ -39,6 +40,7 @@ namespace UnityEngine
                 if (!g.destroyed && g.transform.parentT == null) DestroyNow(g);
             live.Clear();
             behaviours.Clear();
+            colliders.Clear();
             pendingWake.Clear();
             destroyQueue.Clear();
             resources.Clear();
@@ -60,6 +62,15 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> LiveObjects() { return live.ToArray(); }
 
+        /// <summary>The colliders of active objects, in the order they were added (what FindAll would give, kept apart for the physics queries).</summary>
+        internal static List<Collider> ActiveColliders()
+        {
+            List<Collider> list = new List<Collider>();
+            foreach (Collider c in colliders)
+                if (!c.destroyed && c.owner.activeInHierarchy) list.Add(c);
+            return list;
+        }
+
         internal static IEnumerable<Object> FindAll(Type type)
         {
             foreach (GameObject g in live.ToArray())
@@ -73,6 +84,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
+            if (c is Collider && !c.owner.isAsset) colliders.Add((Collider)c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || c.owner.isAsset) return;
             behaviours.Add(mb);
@@ -111,6 +123,7 @@ namespace UnityEngine
                 live.Remove(g);
                 foreach (Component c in g.components)
                 {
+                    if (c is Collider) colliders.Remove((Collider)c);
                     behaviours.Remove(c as MonoBehaviour);
                     pendingWake.Remove(c as MonoBehaviour);
                 }
@@ -228,6 +241,7 @@ namespace UnityEngine
 
         static void RemoveComponent(Component c)
         {
+            if (c is Collider) colliders.Remove((Collider)c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null)
             {
@@ -412,6 +426,13 @@ namespace UnityEngine
 
         /// <summary>Touches for the coming frames, one array a frame, for what Tap and Swipe do not cover.</summary>
         public static void QueueTouches(params Touch[] frame) { touchFrames.Enqueue(frame); }
+
+        /// <summary>The app goes to the background (true) or comes back (false): every running script gets OnApplicationPause.</summary>
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (Runs(mb)) mb.CallByName("OnApplicationPause", paused);
+        }
 
         /// <summary>Presses a key for one frame and runs it.</summary>
         public static void PressKey(KeyCode key)

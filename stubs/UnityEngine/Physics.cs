@@ -20,32 +20,29 @@ namespace UnityEngine
         static List<Collider> Active()
         {
             List<Collider> list = new List<Collider>();
-            foreach (Object o in EngineHost.FindAll(typeof(Collider)))
-                if (((Collider)o).enabled) list.Add((Collider)o);
+            foreach (Collider c in EngineHost.ActiveColliders())
+                if (c.enabled) list.Add(c);
             return list;
         }
 
         internal static float RayBox(Ray ray, Bounds b)
         {
             float tmin = 0f, tmax = float.MaxValue;
-            float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
-            float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
-            float[] lo = { b.min.x, b.min.y, b.min.z };
-            float[] hi = { b.max.x, b.max.y, b.max.z };
-            for (int i = 0; i < 3; i++)
-            {
-                if (Mathf.Abs(d[i]) < 1e-8f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i]) return -1f;
-                    continue;
-                }
-                float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                tmin = Mathf.Max(tmin, t1);
-                tmax = Mathf.Min(tmax, t2);
-                if (tmin > tmax) return -1f;
-            }
+            Vector3 lo = b.min, hi = b.max;
+            if (!Slab(ray.origin.x, ray.direction.x, lo.x, hi.x, ref tmin, ref tmax)) return -1f;
+            if (!Slab(ray.origin.y, ray.direction.y, lo.y, hi.y, ref tmin, ref tmax)) return -1f;
+            if (!Slab(ray.origin.z, ray.direction.z, lo.z, hi.z, ref tmin, ref tmax)) return -1f;
             return tmin;
+        }
+
+        static bool Slab(float o, float d, float lo, float hi, ref float tmin, ref float tmax)
+        {
+            if (Mathf.Abs(d) < 1e-8f) return !(o < lo || o > hi);
+            float t1 = (lo - o) / d, t2 = (hi - o) / d;
+            if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+            tmin = Mathf.Max(tmin, t1);
+            tmax = Mathf.Min(tmax, t2);
+            return tmin <= tmax;
         }
 
         static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)

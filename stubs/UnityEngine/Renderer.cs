@@ -28,23 +28,22 @@ namespace UnityEngine
 
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
-        public bool isVisible
+        public bool isVisible { get { return VisibleTo(Camera.main); } }
+
+        bool VisibleTo(Camera cam)
         {
-            get
-            {
-                Camera cam = Camera.main;
-                if (cam == null || !isEnabled || !gameObject.activeInHierarchy) return false;
-                Vector3 v = cam.WorldToViewportPoint(transform.position);
-                return v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
-            }
+            if (cam == null || !isEnabled || !gameObject.activeInHierarchy) return false;
+            Vector3 v = cam.WorldToViewportPoint(transform.position);
+            return v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
         }
 
         internal static void CheckVisibility()
         {
+            Camera cam = Camera.main;
             foreach (Object o in EngineHost.FindAll(typeof(Renderer)))
             {
                 Renderer r = (Renderer)o;
-                bool now = r.isVisible;
+                bool now = r.VisibleTo(cam);
                 if (r.wasVisible && !now) r.gameObject.SendMessage("OnBecameInvisible");
                 else if (!r.wasVisible && now) r.gameObject.SendMessage("OnBecameVisible");
                 r.wasVisible = now;

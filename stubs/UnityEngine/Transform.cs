@@ -9,11 +9,19 @@ namespace UnityEngine
 
     public class Transform : Component, IEnumerable
     {
-        internal Transform parentT;
+        Transform parentField;
+        Vector3 posField;
+        Quaternion rotField = Quaternion.identity;
+        Vector3 sclField = Vector3.one;
         internal readonly List<Transform> children = new List<Transform>();
-        internal Vector3 localPos;
-        internal Quaternion localRot = Quaternion.identity;
-        internal Vector3 localScl = Vector3.one;
+
+        /// <summary>Counts every change to any transform, so that world-space shapes can be reused until one moves.</summary>
+        internal static int Version;
+
+        internal Transform parentT { get { return parentField; } set { parentField = value; Version++; } }
+        internal Vector3 localPos { get { return posField; } set { posField = value; Version++; } }
+        internal Quaternion localRot { get { return rotField; } set { rotField = value; Version++; } }
+        internal Vector3 localScl { get { return sclField; } set { sclField = value; Version++; } }
 
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
