@@ -8,7 +8,6 @@ using Xunit;
 /// </summary>
 public class GodControllerTests : GameTest
 {
-    public GodControllerTests() { StartScenes.NewProcess(); }
 
     /// <summary>
     /// The ArcadeVictory scene as far as its script needs: the shop's four power-up slots and two
@@ -64,7 +63,7 @@ public class GodControllerTests : GameTest
         Launch();
         SaveRunOnTheVictoryScreen(1, 4);
 
-        StartScenes.NewProcess();
+        NewProcess();
         Launch();
         // As the start screen's Resume button does.
         GodController.InitArcadeMode();
@@ -101,7 +100,7 @@ public class GodControllerTests : GameTest
         SaveRunOnTheVictoryScreen(0, 2);
         SaveRunOnTheVictoryScreen(1, 4);
 
-        StartScenes.NewProcess();
+        NewProcess();
         Launch();
         Tap("GameType");
         EngineHost.Run(1.5f);
@@ -113,7 +112,7 @@ public class GodControllerTests : GameTest
         EngineHost.Run(0.1f);
         Assert.Equal("ArcadeSelector", ActiveScene);
 
-        StartScenes.NewProcess();
+        NewProcess();
         Launch();
         Assert.Equal(0, GodController.SAVElevel[1]);
         Assert.Equal(2, GodController.SAVElevel[0]);

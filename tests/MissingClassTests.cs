@@ -10,7 +10,6 @@ using Xunit;
 /// </summary>
 public class MissingClassTests : GameTest
 {
-    public MissingClassTests() { StartScenes.NewProcess(); }
 
     /// <summary>
     /// A spell from the table with the die bonus applied, as a flung bullet takes it
@@ -173,5 +172,56 @@ public class MissingClassTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("ADfreeSeconds", -1));
         Assert.DoesNotContain(StartScenes.Shown(), t => t.StartsWith("Ad Free"));
         Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>
+    /// The CampaignPreBattle screen starts the battle with the army it shows: the army's columns
+    /// (not what the last battle left in them) and the campaign's difficulty go to the battle.
+    /// </summary>
+    [Fact]
+    public void ThePreBattleScreenStartsTheCampaignBattleWithTheArmy()
+    {
+        OnScene("CampaignPreBattle", () =>
+        {
+            MainCamera();
+            PreBattleDirector director = new GameObject("PreBattleDirector").AddComponent<PreBattleDirector>();
+            director.uiroot = new GameObject("UIRoot");
+            Button("Button-StartBattle", new Vector3(0f, -2f, 0f), "Button_Restart", director.uiroot.transform);
+            director.settings = Button("Settings-Button", new Vector3(2f, 4.5f, 0f));
+            OWArmyPreContainer army = EngineHost.Wire(new GameObject("ArmyContainer").AddComponent<OWArmyPreContainer>());
+            army.armyText = ShadowedText("ArmyText");
+            army.armyLevel = ShadowedText("ArmyLevel");
+            army.defeatedText = ShadowedText("DefeatedText");
+            director.armyContainer = army;
+        });
+        OnScene("CampaignCombat", () => { });
+        Launch();
+        Adventure adventure = UnlockScenes.Campaign();
+        adventure.army.col1num = 12;
+        adventure.army.col2num = 8;
+        adventure.army.col3num = 5;
+        adventure.difficulty = 2;
+        GodController.friendCol = new[] { 3, 0, 1 };
+        GodController.battleType = GodController.BattleType.Mining;
+
+        Load("CampaignPreBattle");
+        EngineHost.Run(0.5f);
+        Tap("Button-StartBattle");
+        EngineHost.Step();
+
+        Assert.Equal("CampaignCombat", ActiveScene);
+        Assert.Equal(new[] { 12, 8, 5 }, GodController.friendCol);
+        Assert.Equal(2, GodController.difficulty);
+        Assert.Equal(GodController.GameType.Campaign, GodController.gameType);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>A text drawn over its shadow: the TextMesh on a parent that holds one too.</summary>
+    static TextMesh ShadowedText(string name)
+    {
+        TextMesh shadow = new GameObject(name + "Shadow").AddComponent<TextMesh>();
+        TextMesh text = new GameObject(name).AddComponent<TextMesh>();
+        text.transform.SetParent(shadow.transform);
+        return text;
     }
 }

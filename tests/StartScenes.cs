@@ -2,14 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// What the start tests share: a new launch of the game as a new process finds it, the unlocks a
-/// saved game holds, and what the player sees on the start screen.
+/// What the start tests share: the unlocks a saved game holds, and what the player sees on the
+/// start screen.
 /// </summary>
 public static class StartScenes
 {
-    /// <summary>The game as a new process finds it (PlayerPrefs, the saved game, stay).</summary>
-    public static void NewProcess() { GameTest.NewProcess(); }
-
     /// <summary>Saves these unlock slots at 999, as the game saves progress (GameUnlock.SaveGame).</summary>
     public static void SavedUnlocks(params int[] slots)
     {

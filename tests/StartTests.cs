@@ -9,7 +9,6 @@ using Xunit;
 /// </summary>
 public class StartTests : GameTest
 {
-    public StartTests() { StartScenes.NewProcess(); }
 
     /// <summary>Taps a button that slides a new menu in, and waits until it has.</summary>
     static void Open(string button)
@@ -94,7 +93,7 @@ public class StartTests : GameTest
         Tap("TutorialsRight");
         Assert.Empty(EngineHost.Errors);
 
-        StartScenes.NewProcess();
+        NewProcess();
         Launch();
         Assert.Equal(0.4f, AudioDirector.current.audSource.volume, 3);
         Assert.False(GodController.showTutorial);
@@ -127,7 +126,7 @@ public class StartTests : GameTest
         Assert.Equal("Tutorial", ActiveScene);
         Assert.Equal(11, GodController.level);
 
-        StartScenes.NewProcess();
+        NewProcess();
         Launch();
         Open("Settings");
         Open("Tutorial");
@@ -163,7 +162,7 @@ public class StartTests : GameTest
         Assert.Contains("Time Limit:\n2:00", Shown());
         Assert.Empty(EngineHost.Errors);
 
-        StartScenes.NewProcess();
+        NewProcess();
         Launch();
         Open("GameType");
         Open("2-Player");
@@ -187,7 +186,7 @@ public class StartTests : GameTest
         Assert.Contains("3-Skill Columns:\n" + after, Shown());
         Assert.Equal(saved, PlayerPrefs.GetInt("2PSKILLSALLOWED", -1));
 
-        StartScenes.NewProcess();
+        NewProcess();
         Launch();
         Assert.Equal(saved, GodController.skillsAllowed2P);
         Assert.Empty(EngineHost.Errors);

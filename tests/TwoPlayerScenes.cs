@@ -25,21 +25,6 @@ public static class TwoPlayerScenes
     static readonly int[] ArmyLocks = { 0, 1, 0, 0 };
     static readonly int[][] DefaultSkills = { new[] { 16, 20, 24, -1 }, new[] { 17, 21, 25, -1 }, new[] { 18, 20, 24, -1 }, new[] { 16, 21, 25, -1 } };
 
-    /// <summary>The statics a new process starts with that the two-player screens read and no start-up reloads.</summary>
-    public static void NewProcess()
-    {
-        EngineHost.Reset();
-        GodController.numRounds = 3;
-        GodController.roundsToWin = 2;
-        GodController.timeLimitMinutes = 3;
-        GodController.skillsAllowed2P = 0;
-        GodController.level = 0;
-        GodController.gameType = GodController.GameType.Campaign;
-        GodController.nextLevel = string.Empty;
-        GodController.botTowerLeftArmy = GodController.botTowerCenterArmy = GodController.botTowerRightArmy = 0;
-        GodController.topTowerLeftArmy = GodController.topTowerCenterArmy = GodController.topTowerRightArmy = 0;
-    }
-
     // ---- 2PBreak ----
 
     public static void Break()

@@ -11,7 +11,6 @@ public class TwoPlayerTests : GameTest
 {
     public TwoPlayerTests()
     {
-        TwoPlayerScenes.NewProcess();
         OnScene("2PBreak", TwoPlayerScenes.Break);
         OnScene("2PGameOver", TwoPlayerScenes.GameOver);
         OnScene("2Player", TwoPlayerScenes.Duel);
