@@ -398,12 +398,7 @@ public static class GodController {
 		thisTowersDestroyed = 0;
 		thisTotalVictories = 0;
 		thisFastestLevel = NOTIME;
-		DOCILE = false;
-		NOPOWERUPS = false;
-		bossName = string.Empty;
-		ClearSkills(friendlySkills);
-		ClearSkills(enemySkills);
-		ClearSlots();
+		ClearMatch();
 		LevelUpBullets(0);
 	}
 
@@ -432,12 +427,7 @@ public static class GodController {
 		gameType = GameType.Tutorial;
 		level = 1;
 		tutorialState = 0;
-		DOCILE = false;
-		NOPOWERUPS = false;
-		bossName = string.Empty;
-		ClearSkills(friendlySkills);
-		ClearSkills(enemySkills);
-		ClearSlots();
+		ClearMatch();
 		LevelUpBullets(0);
 	}
 
@@ -458,6 +448,14 @@ public static class GodController {
 		latestResult = 0;
 		soldierLevel = 1;
 		buffLevel = 0;
+		ClearMatch();
+	}
+
+	/// <summary>
+	/// What a new arcade run, lesson or two-player match starts without: the tutorial switches,
+	/// a boss, chosen skills and filled power-up slots.
+	/// </summary>
+	static void ClearMatch() {
 		DOCILE = false;
 		NOPOWERUPS = false;
 		bossName = string.Empty;

@@ -18,7 +18,7 @@ public static class ArcadeScenes
     /// </summary>
     public static void Selector()
     {
-        Camera();
+        GameTest.MainCamera();
         ArcadeSelectorDirector d = new GameObject("ArcadeSelectorDirector").AddComponent<ArcadeSelectorDirector>();
         d.UIstuff = new GameObject("UI");
         Transform ui = d.UIstuff.transform;
@@ -74,7 +74,7 @@ public static class ArcadeScenes
     /// </summary>
     public static void Victory()
     {
-        Camera();
+        GameTest.MainCamera();
         ArcadeVictoryControl v = new GameObject("ArcadeVictoryControl").AddComponent<ArcadeVictoryControl>();
         Transform t = v.transform;
         v.backgroundAnim = new GameObject("Background").AddComponent<Animator>();
@@ -236,13 +236,13 @@ public static class ArcadeScenes
 
     public static void AdBreak()
     {
-        Camera();
+        GameTest.MainCamera();
         EngineHost.Wire(new GameObject("AdPlayer").AddComponent<AdPlayer>());
     }
 
     public static void FreeChests()
     {
-        Camera();
+        GameTest.MainCamera();
         EngineHost.Wire(new GameObject("FreeChestDirector").AddComponent<FreeChestDirector>());
     }
 
@@ -251,7 +251,7 @@ public static class ArcadeScenes
     /// <summary>The four offers, each a panel with its label, and the countdown labels (NGUI buttons).</summary>
     public static void Retry()
     {
-        Camera();
+        GameTest.MainCamera();
         ArcadeRetryDirector r = new GameObject("ArcadeRetryDirector").AddComponent<ArcadeRetryDirector>();
         r.showVideo = new GameObject("ShowVideo");
         r.payHourglass = new GameObject("PayHourglass");
@@ -269,7 +269,7 @@ public static class ArcadeScenes
 
     public static void GameOver()
     {
-        Camera();
+        GameTest.MainCamera();
         GameOverControl g = new GameObject("GameOverControl").AddComponent<GameOverControl>();
         g.victoryTitles = new[] { EngineHost.Prefab("Basic"), EngineHost.Prefab("Double"), EngineHost.Prefab("Triple"), EngineHost.Prefab("Minute") };
         g.backgroundTypes = new[] { new GameObject("VictoryBackground"), new GameObject("DefeatBackground") };
@@ -287,7 +287,7 @@ public static class ArcadeScenes
     /// <summary>The records screen: its three labels, a colour per difficulty and the 15 campaign records (NGUI buttons).</summary>
     public static void HighScores()
     {
-        Camera();
+        GameTest.MainCamera();
         HallofFameDirector h = new GameObject("HallofFameDirector").AddComponent<HallofFameDirector>();
         h.headerText = Label("Header", h.transform);
         h.difficultyText = Label("Difficulty", h.transform);
@@ -298,14 +298,6 @@ public static class ArcadeScenes
     }
 
     // ---- parts ----
-
-    static void Camera()
-    {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(0f, 0f, -10f);
-        cam.AddComponent<Camera>();
-    }
 
     static GameObject Child(string name, Transform parent)
     {

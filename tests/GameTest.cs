@@ -106,7 +106,7 @@ public abstract class GameTest
     protected static string ActiveScene { get { return SceneManager.GetActiveScene().name; } }
 
     /// <summary>A camera tagged MainCamera at z = -10, as the scenes have.</summary>
-    protected static Camera MainCamera()
+    public static Camera MainCamera()
     {
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
@@ -115,7 +115,7 @@ public abstract class GameTest
     }
 
     /// <summary>A tappable button: a box collider with this name and tag.</summary>
-    protected static GameObject Button(string name, Vector3 position, string tag = "Button_Restart", Transform parent = null)
+    public static GameObject Button(string name, Vector3 position, string tag = "Button_Restart", Transform parent = null)
     {
         GameObject go = new GameObject(name);
         go.tag = tag;

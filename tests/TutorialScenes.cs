@@ -20,7 +20,7 @@ public static class TutorialScenes
 
     public static UpgradeDirector MyUpgrades()
     {
-        UnlockScenes.Camera();
+        GameTest.MainCamera();
         UpgradeDirector ud = new GameObject("UpgradeDirector").AddComponent<UpgradeDirector>();
         ud.screens = new GameObject[7];
         for (int i = 0; i < ud.screens.Length; i++) ud.screens[i] = new GameObject("Screen" + i);

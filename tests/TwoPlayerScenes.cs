@@ -29,7 +29,7 @@ public static class TwoPlayerScenes
 
     public static void Break()
     {
-        Camera();
+        GameTest.MainCamera();
         TwoPlayerDirector d = new GameObject("TwoPlayerDirector").AddComponent<TwoPlayerDirector>();
         d.powerUpSprites = new Sprite[GodController.maxPowerUpArrayLength - 1];
         for (int i = 0; i < d.powerUpSprites.Length; i++) d.powerUpSprites[i] = new Sprite { name = "powerup" + (i + 1) };
@@ -226,7 +226,7 @@ public static class TwoPlayerScenes
     /// <summary>Three lines for each player, the sparks over the winner's half and the main menu button, hidden at first.</summary>
     public static void GameOver()
     {
-        Camera();
+        GameTest.MainCamera();
         TwoPlayerGameOverDirector d = new GameObject("TwoPlayerGameOverDirector").AddComponent<TwoPlayerGameOverDirector>();
         Transform bottom = new GameObject("Player1").transform, top = new GameObject("Player2").transform;
         d.headline = new TextMeshPro[3];
@@ -247,14 +247,6 @@ public static class TwoPlayerScenes
 
     // ---- parts ----
 
-    static void Camera()
-    {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(0f, 0f, -10f);
-        cam.AddComponent<Camera>();
-    }
-
     static GameObject Child(string name, Transform parent)
     {
         GameObject g = new GameObject(name);
@@ -270,14 +262,7 @@ public static class TwoPlayerScenes
         return g.AddComponent<TextMeshPro>();
     }
 
-    static GameObject Button(string name, string tag, Vector3 at, Transform parent)
-    {
-        GameObject g = Child(name, parent);
-        g.tag = tag;
-        g.transform.localPosition = at;
-        g.AddComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 0.2f);
-        return g;
-    }
+    static GameObject Button(string name, string tag, Vector3 at, Transform parent) { return GameTest.Button(name, at, tag, parent); }
 
     /// <summary>Taps the active button of that name on one player's half (1 or 2), where the player's finger would.</summary>
     public static void Tap(int player, string name)

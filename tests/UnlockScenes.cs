@@ -12,7 +12,7 @@ public static class UnlockScenes
 {
     public static UnlockDirector Build()
     {
-        Camera();
+        GameTest.MainCamera();
         UnlockDirector d = new GameObject("UnlockDirector").AddComponent<UnlockDirector>();
         d.newUnlockTitleText = Text("Title", new Vector3(0f, 4.2f, -1f), null);
         d.unlockText = Text("UnlockName", new Vector3(0f, 3.6f, -1f), null);
@@ -49,14 +49,6 @@ public static class UnlockScenes
         return pointer;
     }
 
-    internal static void Camera()
-    {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(0f, 0f, -10f);
-        cam.AddComponent<Camera>();
-    }
-
     internal static TextMeshPro Text(string name, Vector3 position, Transform parent)
     {
         GameObject go = new GameObject(name);
@@ -65,15 +57,7 @@ public static class UnlockScenes
         return go.AddComponent<TextMeshPro>();
     }
 
-    internal static GameObject Button(string name, Vector3 position, Transform parent, string tag = "Button_Restart")
-    {
-        GameObject go = new GameObject(name);
-        go.tag = tag;
-        go.transform.SetParent(parent);
-        go.transform.localPosition = position;
-        go.AddComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 0.2f);
-        return go;
-    }
+    internal static GameObject Button(string name, Vector3 position, Transform parent, string tag = "Button_Restart") { return GameTest.Button(name, position, tag, parent); }
 
     /// <summary>
     /// A free chest (ready at once, never re-armed): the chest art with its animator, header and
