@@ -110,14 +110,7 @@ public class BulletBonus {
 		if (level > 2) {
 			mult = 3f;
 		}
-		if (damage > 0 && damage < 99999) {
-			damage = (int)(damage * mult);
-		}
-		bnsWeapon = (int)(bnsWeapon * mult);
-		bnsArmor = (int)(bnsArmor * mult);
-		bnsCrit = (int)(bnsCrit * mult);
-		bnsSpeed = bnsSpeed * mult;
-		bnsHeal = bnsHeal * mult;
+		Strengthen(mult);
 
 		if (isNullify == 1) {
 			isNullify = 2;
@@ -130,5 +123,20 @@ public class BulletBonus {
 				targetType = 2;
 			}
 		}
+	}
+
+	/// <summary>
+	/// Multiplies what the spell does (GodController.LevelUpBullets uses it for bullet levels).
+	/// Reaper damage (over 99999) is a marker and is not scaled.
+	/// </summary>
+	public void Strengthen(float mult) {
+		if (damage > 0 && damage < 99999) {
+			damage = (int)(damage * mult);
+		}
+		bnsWeapon = (int)(bnsWeapon * mult);
+		bnsArmor = (int)(bnsArmor * mult);
+		bnsCrit = (int)(bnsCrit * mult);
+		bnsSpeed = bnsSpeed * mult;
+		bnsHeal = bnsHeal * mult;
 	}
 }

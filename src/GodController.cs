@@ -605,7 +605,7 @@ public static class GodController {
 			if (gameType == GameType.Campaign) {
 				mult = ArmySpellBonus(BulletStats[i].colorGroup);
 			}
-			Strengthen(BulletStats[i], mult);
+			BulletStats[i].Strengthen(mult);
 		}
 	}
 
@@ -630,20 +630,6 @@ public static class GodController {
 			case "orange": return army.tredBuff;
 			default: return 1f;
 		}
-	}
-
-	/// <summary>
-	/// Reaper damage (over 99999) is a marker and is not scaled.
-	/// </summary>
-	static void Strengthen(BulletBonus bul, float mult) {
-		if (bul.damage > 0 && bul.damage < 99999) {
-			bul.damage = (int)(bul.damage * mult);
-		}
-		bul.bnsWeapon = (int)(bul.bnsWeapon * mult);
-		bul.bnsArmor = (int)(bul.bnsArmor * mult);
-		bul.bnsCrit = (int)(bul.bnsCrit * mult);
-		bul.bnsSpeed = bul.bnsSpeed * mult;
-		bul.bnsHeal = bul.bnsHeal * mult;
 	}
 
 	static BulletBonus[] CopyBullets(int count) {
