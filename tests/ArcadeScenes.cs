@@ -326,7 +326,7 @@ public static class ArcadeScenes
     }
 
     /// <summary>A skill portrait: its own image and an overlay for the picked/locked marks.</summary>
-    static SkillPortrait Portrait(GameObject go)
+    internal static SkillPortrait Portrait(GameObject go)
     {
         go.AddComponent<SpriteRenderer>();
         SkillPortrait p = go.AddComponent<SkillPortrait>();

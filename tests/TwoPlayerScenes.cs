@@ -109,7 +109,7 @@ public static class TwoPlayerScenes
         skills.pageCountText = Text("Page", row2 + new Vector3(0f, s * 0.3f, 0f), skills.transform);
         skills.buttonText = Text("SelectText", row2, skills.transform);
         SkillPortrait[] shown = new SkillPortrait[skills.pageLength];
-        for (int i = 0; i < shown.Length; i++) shown[i] = Portrait(Button("skill" + (i + 1), "Button_Three", row1 + new Vector3(-1.8f + 1.2f * i, 0f, 0f), skills.transform));
+        for (int i = 0; i < shown.Length; i++) shown[i] = ArcadeScenes.Portrait(Button("skill" + (i + 1), "Button_Three", row1 + new Vector3(-1.8f + 1.2f * i, 0f, 0f), skills.transform));
         // Every skill has its entry; the entries of one page place share the portrait shown there.
         skills.skillPortraits = new SkillChoice[index.allSkills.Length];
         for (int i = 0; i < skills.skillPortraits.Length; i++) skills.skillPortraits[i] = new SkillChoice { skillport = shown[i % shown.Length] };
@@ -193,16 +193,8 @@ public static class TwoPlayerScenes
     {
         SkillChoice[] picked = new SkillChoice[3];
         for (int i = 0; i < 3; i++)
-            picked[i] = new SkillChoice { skillport = Portrait(Button("skillSelect" + (i + 1), tag, row + new Vector3(-1.2f + 1.2f * i, 0f, 0f), parent)) };
+            picked[i] = new SkillChoice { skillport = ArcadeScenes.Portrait(Button("skillSelect" + (i + 1), tag, row + new Vector3(-1.2f + 1.2f * i, 0f, 0f), parent)) };
         return picked;
-    }
-
-    static SkillPortrait Portrait(GameObject button)
-    {
-        button.AddComponent<SpriteRenderer>();
-        SkillPortrait port = button.AddComponent<SkillPortrait>();
-        port.overlayImage = Child("Overlay", button.transform).AddComponent<SpriteRenderer>();
-        return port;
     }
 
     static T Panel<T>(string name, float z, Transform parent) where T : Component
