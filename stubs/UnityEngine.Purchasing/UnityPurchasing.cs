@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP's UnityPurchasing (not available here): initialises at once with the products
 // the game configures. No product has a receipt and every purchase fails as unpaid (PaymentDeclined),
-// unless a test's own call (StoreStandIn.WillPay) makes the store pay for that product.
+// unless a test's own call (StoreStandIn.WillPay) makes the store pay for that product. A paid
+// non-consumable has its receipt again when the game initialises IAP anew (a new launch).
 using System;
 using System.Collections.Generic;
 
@@ -11,9 +12,16 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             Controller c = new Controller(listener);
-            foreach (ProductDefinition d in builder.products) c.products.all.Add(new Product(d));
+            foreach (ProductDefinition d in builder.products)
+            {
+                Product p = new Product(d);
+                if (StoreStandIn.owned.Contains(d.id)) p.receipt = Receipt(d.id);
+                c.products.all.Add(p);
+            }
             listener.OnInitialized(c, new Extensions());
         }
+
+        static string Receipt(string id) { return "{\"Store\":\"StandIn\",\"Payload\":\"" + id + "\"}"; }
 
         sealed class Controller : IStoreController
         {
@@ -31,7 +39,8 @@ namespace UnityEngine.Purchasing
                     listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                     return;
                 }
-                product.receipt = "{\"Store\":\"StandIn\",\"Payload\":\"" + product.definition.id + "\"}";
+                product.receipt = Receipt(product.definition.id);
+                if (product.definition.type != ProductType.Consumable) StoreStandIn.owned.Add(product.definition.id);
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
         }
