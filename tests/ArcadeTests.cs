@@ -125,7 +125,7 @@ public class ArcadeTests : GameTest
     [Fact]
     public void NextLevelSkipsAdBreakForAPremiumPlayer()
     {
-        SaveUnlocks(16, 34858125, 1, 999);
+        BuyPremium();
         Launch();
         NewRun(0);
         ShopAfterLevel(3, 0);
@@ -417,7 +417,7 @@ public class ArcadeTests : GameTest
     [InlineData(false, false, 0, "WaitTimer", 0)]
     public void RetryOffersInOrderAndCostsScore(bool premium, bool video, int hourglass, string offer, int difficulty)
     {
-        if (premium) SaveUnlocks(16, 34858125, 1, 999);
+        if (premium) BuyPremium();
         PlayerPrefs.SetInt("ADHourglass", hourglass);
         Launch();
         NewRun(difficulty);

@@ -125,6 +125,22 @@ public abstract class GameTest
         return go;
     }
 
+    /// <summary>
+    /// Premium bought as a player buys it, before the test's own launch: the test's own call makes the
+    /// store pay, and the store screen's purchase path saves the premium marker. Then a new process.
+    /// </summary>
+    protected static void BuyPremium()
+    {
+        Launch();
+        StoreDirector store;
+        using (EngineHost.Building()) store = StoreScenes.Storefront();
+        EngineHost.Step();
+        StoreStandIn.WillPay("tcprem");
+        store.HandleBuyPremium();
+        EngineHost.Step();
+        NewProcess();
+    }
+
     /// <summary>Taps the active collider of that name, failing the test when there is none.</summary>
     protected static void Tap(string name)
     {

@@ -96,11 +96,7 @@ public class ShareTests : GameTest
     [Fact]
     public void APremiumPlayerSeesNoShareCountdown()
     {
-        // The premium purchase as the store saves it (StoreDirector.ActuallyBuyPremium).
-        GameUnlock saved = new GameUnlock();
-        saved.SetUnlock(16, 34858125);
-        saved.SetUnlock(1, 999);
-        saved.SaveGame();
+        BuyPremium();
         ShareDirector share = OpenShare();
         EngineHost.Run(1.5f);
         Assert.False(share.freeLabel.gameObject.activeSelf);

@@ -253,14 +253,7 @@ public class StoreTests : GameTest
     [InlineData(true, 0, 6, 301f, false, false)]
     public void TheAdBreakShowsOnlyOnEveryThirdGameForAnUnregisteredPlayerWithoutAdFreeTime(bool premium, int adFreeSeconds, int games, float playSeconds, bool banner, bool videoOffer)
     {
-        if (premium)
-        {
-            // The saved game of a player who bought premium, as ActuallyBuyPremium saves it.
-            GameUnlock saved = new GameUnlock();
-            saved.SetUnlock(16, 34858125);
-            saved.SetUnlock(1, 999);
-            saved.SaveGame();
-        }
+        if (premium) BuyPremium();
         PlayerPrefs.SetInt("ADfreeSeconds", adFreeSeconds);
         AdPlayer ad = OpenAdBreak(games, playSeconds);
         EngineHost.Step();
