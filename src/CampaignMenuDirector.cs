@@ -618,8 +618,8 @@ public class CampaignMenuDirector : MonoBehaviour
 		
 		else if(phase == 6)
 		{
-			GodController.arcadeArmy = selection;
-			selectPortrait.sprite = choices[selection].armyPic;
+			GodController.arcadeArmy = levels[selection].armyNum;
+			selectPortrait.sprite = choices[levels[selection].armyNum].armyPic;
 			armyPortrait.sprite = null;
 			armyDescription.text = string.Empty;
 			phase = 4;

@@ -2378,9 +2378,9 @@ public class GameController : MonoBehaviour {
                 friendTower2.GetComponent<TowerAI>().SetChampSpawnRate(2 + (int)(OverWorldDataLoader.camp.adventure.tempArmy.champion * 0.5f));
                 friendTower3.GetComponent<TowerAI>().SetChampSpawnRate(2 + (int)(OverWorldDataLoader.camp.adventure.tempArmy.champion * 0.5f));
             } else {
-                friendTower1.GetComponent<TowerAI>().SetChampSpawnRate(OverWorldDataLoader.camp.adventure.campaign[OverWorldDataLoader.camp.adventure.campaignPointer].friendlyChampSpawnrateBonus[0]);
-                friendTower2.GetComponent<TowerAI>().SetChampSpawnRate(OverWorldDataLoader.camp.adventure.campaign[OverWorldDataLoader.camp.adventure.campaignPointer].friendlyChampSpawnrateBonus[1]);
-                friendTower3.GetComponent<TowerAI>().SetChampSpawnRate(OverWorldDataLoader.camp.adventure.campaign[OverWorldDataLoader.camp.adventure.campaignPointer].friendlyChampSpawnrateBonus[2]);
+                friendTower1.GetComponent<TowerAI>().SetChampSpawnRate(camp.friendlyChampSpawnrateBonus[0]);
+                friendTower2.GetComponent<TowerAI>().SetChampSpawnRate(camp.friendlyChampSpawnrateBonus[1]);
+                friendTower3.GetComponent<TowerAI>().SetChampSpawnRate(camp.friendlyChampSpawnrateBonus[2]);
             }
 
             // FRIENDLY TOWER HP LEVELS

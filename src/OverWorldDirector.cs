@@ -132,6 +132,7 @@ public class OverWorldDirector : MonoBehaviour {
 			        if(hit.collider.name == "MainMenuButton"){
 			        	PlayerPrefs.SetString("CAMPAIGN"+OverWorldDataLoader.camp.saveNum.ToString(), OverWorldDataLoader.camp.adventure.SaveGame());
 			        	PlayerPrefs.Save();
+			        	Destroy(OverWorldDataLoader.camp.gameObject);
 			        	GodController.LoadLevel("StartGame");
 					}else if(hit.collider.name == "AbandonButton"){
 						ShowAbandonButton();

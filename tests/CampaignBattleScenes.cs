@@ -1,0 +1,282 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// The scenes around a campaign battle, built as Unity would load them, with the game's own
+/// scripts: CampaignPreBattle ("Button-StartBattle", "Button-CONTRACT" and its popup,
+/// "Settings-Button" and its pause window, the army and reserves), the mine's rocks (Resources soldiers/mine/mineRockManager), CampaignPostBattle
+/// (headers Victory/Defeat/Mining/Draw, the end button "button-BackToMain", the chests
+/// chestSpriteUL/UR/C/LL/LR) and CampaignCinema (a TheaterMode registered at data/cinema/NAME,
+/// characters at data/characters/NAME). The battle is BattleScene's, the adventure CampaignScenes'.
+/// </summary>
+public static class CampaignBattleScenes
+{
+    // ---- CampaignPreBattle ----
+
+    public static void PreBattle()
+    {
+        GameTest.MainCamera();
+        PreBattleDirector d = new GameObject("PreBattleDirector").AddComponent<PreBattleDirector>();
+        d.uiroot = new GameObject("UIRoot");
+        GameTest.Button("Button-StartBattle", new Vector3(0f, -2f, 0f), "Button_Restart", d.uiroot.transform);
+        GameTest.Button("Button-CONTRACT", new Vector3(0f, -3f, 0f), "Button_Restart", d.uiroot.transform);
+        d.settings = GameTest.Button("Settings-Button", new Vector3(2f, 4.5f, 0f));
+        OWArmyPreContainer army = new GameObject("ArmyContainer").AddComponent<OWArmyPreContainer>();
+        army.transform.SetParent(d.uiroot.transform);
+        army.armyText = Shadowed("ArmyText", Vector3.zero, army.transform);
+        army.armyLevel = Shadowed("ArmyLevel", Vector3.zero, army.transform);
+        army.defeatedText = Shadowed("DefeatedText", Vector3.zero, army.transform);
+        d.armyContainer = EngineHost.Wire(army);
+        ReservesContainer reserves = new GameObject("Reserves").AddComponent<ReservesContainer>();
+        reserves.transform.SetParent(d.uiroot.transform);
+        reserves.armyName = Shadowed("ArmyName", Vector3.zero, reserves.transform);
+        reserves.reservesText = Shadowed("ReservesText", Vector3.zero, reserves.transform);
+        EngineHost.Wire(reserves);
+        d.contractPopup = Contracts();
+        d.pauseMenu = PauseMenu();
+    }
+
+    /// <summary>The pause window (buttons 1BUTTONSresume and 4BUTTONSexit, tag PauseMenu) with its two volume sliders.</summary>
+    static GameObject PauseMenu()
+    {
+        GameObject root = EngineHost.Prefab("PauseMenu");
+        PauseMenu pm = root.AddComponent<PauseMenu>();
+        pm.slide = root.AddComponent<GenericTextMeshHolder>();
+        pm.slide.sliders = new SliderControl[2];
+        for (int i = 0; i < 2; i++)
+        {
+            SliderControl slider = Child("Slider" + i, root.transform, Vector3.zero).AddComponent<SliderControl>();
+            slider.displaySprite = slider.gameObject.AddComponent<SpriteRenderer>();
+            slider.sliderValues = new Sprite[6];
+            for (int v = 0; v < 6; v++) slider.sliderValues[v] = new Sprite { name = "volume " + v + "/5" };
+            pm.slide.sliders[i] = slider;
+        }
+        pm.resumeText = Text("ResumeText", new Vector3(0f, 1f, -0.1f), root.transform);
+        pm.exitText = Text("ExitText", new Vector3(0f, 0f, -0.1f), root.transform);
+        pm.timedChest = Child("TimedChest", root.transform, new Vector3(0f, 2f, 0f));
+        GameTest.Button("1BUTTONSresume", new Vector3(0f, 1f, 0f), "PauseMenu", root.transform);
+        GameTest.Button("4BUTTONSexit", new Vector3(0f, 0f, 0f), "PauseMenu", root.transform);
+        return root;
+    }
+
+    /// <summary>
+    /// The contract popup (hidden, in front at z = -5): the 24 contracts (18-23 campaign-only),
+    /// Portrait0-11 for a page of them, MetalArrow/MetalArrowR, ButtonHire and NextButton (tag ArcadeButton).
+    /// </summary>
+    static ContractSelectorPopup Contracts()
+    {
+        GameObject holder = new GameObject("ContractSelectorPopup");
+        holder.transform.position = new Vector3(0f, 0f, -5f);
+        Transform t = holder.transform;
+        ContractSelectorPopup c = holder.AddComponent<ContractSelectorPopup>();
+        c.contractList = new Contract[24];
+        for (int i = 0; i < 24; i++)
+        {
+            c.contractList[i] = Child("Contract" + i, t, Vector3.zero).AddComponent<Contract>();
+            c.contractList[i].contractType = i;
+            c.contractList[i].contractName = "Contract " + i;
+            c.contractList[i].campaignOnly = i >= 18;
+        }
+        c.contractPortraits = new ContractPortrait[12];
+        for (int i = 0; i < 12; i++)
+        {
+            GameObject b = GameTest.Button("Portrait" + i, new Vector3(-1.8f + 1.2f * (i % 4), 3f - 0.8f * (i / 4), 0f), "ArcadeButton", t);
+            ContractPortrait p = b.AddComponent<ContractPortrait>();
+            p.contractImage = b.AddComponent<SpriteRenderer>();
+            p.contractText = Text("Text", Vector3.zero, b.transform);
+            p.boxFX = Child("FX", b.transform, Vector3.zero);
+            c.contractPortraits[i] = p;
+        }
+        GameTest.Button("MetalArrow", new Vector3(-2.5f, 0f, 0f), "ArcadeButton", t);
+        GameTest.Button("MetalArrowR", new Vector3(2.5f, 0f, 0f), "ArcadeButton", t);
+        c.bigContractHolder = Child("BigContract", t, Vector3.zero);
+        c.bigContractNameText = Text("Name", Vector3.zero, c.bigContractHolder.transform);
+        c.bigContractDescription = Text("Description", Vector3.zero, c.bigContractHolder.transform);
+        c.bigContractQtyRemaining = Text("Remaining", Vector3.zero, c.bigContractHolder.transform);
+        c.hireButtonHolder = Child("Hire", t, Vector3.zero);
+        GameTest.Button("ButtonHire", new Vector3(1.5f, -3.5f, 0f), "ArcadeButton", c.hireButtonHolder.transform);
+        c.hireButtonText = Text("HireText", Vector3.zero, c.hireButtonHolder.transform);
+        GameTest.Button("NextButton", new Vector3(-1.5f, -3.5f, 0f), "ArcadeButton", t);
+        c.pageNumText = Text("Page", Vector3.zero, t);
+        EngineHost.Wire(c);
+        holder.SetActive(false);
+        return c;
+    }
+
+    // ---- the mine ----
+
+    /// <summary>The mine's rocks: a crystal at each point, with this health and gem (-1 none, 1: 50 gold).</summary>
+    public static void MineRocks(int hp, int gem, params Vector3[] at)
+    {
+        GameObject root = EngineHost.Prefab("mineRockManager");
+        Sprite[] bar = new Sprite[10];
+        for (int i = 0; i < bar.Length; i++) bar[i] = new Sprite { name = "rock" + i };
+        for (int i = 0; i < at.Length; i++)
+        {
+            GameObject rock = Child("Crystal" + i, root.transform, at[i]);
+            rock.tag = "Neutral";
+            rock.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.8f, 0.2f);
+            rock.AddComponent<SpriteRenderer>();
+            MineCrystal c = rock.AddComponent<MineCrystal>();
+            c.hpbar = bar;
+            c.hp = hp;
+            c.hasGem = gem;
+            c.rockbreak = Child("RockBreak", rock.transform, Vector3.zero).AddComponent<ParticleSystem>();
+            c.deathsound = new AudioClip { name = "rockdeath" };
+            c.hitsound = new AudioClip { name = "rockhit" };
+        }
+        EngineHost.RegisterResource("soldiers/mine/mineRockManager", EngineHost.Asset(root));
+    }
+
+    // ---- CampaignPostBattle ----
+
+    public static readonly string[] Chests = { "chestSpriteUL", "chestSpriteUR", "chestSpriteC", "chestSpriteLL", "chestSpriteLR" };
+    static readonly Vector3[] ChestAt = { new Vector3(-1.5f, 2f, 0f), new Vector3(1.5f, 2f, 0f), new Vector3(0f, 0.5f, 0f), new Vector3(-1.5f, -1f, 0f), new Vector3(1.5f, -1f, 0f) };
+
+    public static void PostBattle()
+    {
+        GameTest.MainCamera();
+        PostBattleDirector d = new GameObject("PostBattleDirector").AddComponent<PostBattleDirector>();
+        Transform t = d.transform;
+        string[] headers = { "Victory", "Defeat", "Mining", "Draw" };
+        d.victoryAnim = new GameObject[4];
+        for (int i = 0; i < 4; i++) d.victoryAnim[i] = Child(headers[i], t, new Vector3(0f, 4f, 0f));
+        d.vicText = new GameObject[6];
+        for (int i = 0; i < 6; i++) d.vicText[i] = EngineHost.Prefab("BonusRow" + i);
+        d.rowText = new[] { Text("Row1", new Vector3(0f, 3f, 0f), t), Text("Row2", new Vector3(0f, 2.5f, 0f), t) };
+        d.description = Shadowed("Description", new Vector3(0f, 3.5f, 0f), t);
+        d.endButton = GameTest.Button("button-BackToMain", new Vector3(0f, -3.5f, 0f), "Button_Restart", t);
+        d.settings = GameTest.Button("Settings-Button", new Vector3(2f, 4.5f, 0f), "Button_Restart", t);
+        d.casualties = new GameObject("Casualties").AddComponent<GenericTextMeshHolder>();
+        d.casualties.tmpros = new TextMeshPro[8];
+        for (int i = 0; i < 8; i++) d.casualties.tmpros[i] = Text("Casualty" + i, Vector3.zero, d.casualties.transform);
+        d.casualtyObject = Child("CasualtyIcons", t, Vector3.zero);
+        d.awardChest = new AwardChests[5];
+        for (int i = 0; i < 5; i++) d.awardChest[i] = Chest(Chests[i], ChestAt[i], t);
+        d.unlockAwardControl = Awards();
+        EngineHost.Wire(d);
+    }
+
+    static AwardChests Chest(string name, Vector3 at, Transform parent)
+    {
+        GameObject go = GameTest.Button(name, at, "Button_Toggle", parent);
+        go.AddComponent<SpriteRenderer>();
+        AwardChests c = go.AddComponent<AwardChests>();
+        c.anim = go.AddComponent<Animator>();
+        c.awardText = Shadowed("Award", Vector3.zero, go.transform);
+        c.confetti = Child("Confetti", go.transform, Vector3.zero);
+        c.badfetti = Child("Badfetti", go.transform, Vector3.zero);
+        c.startPoof = Child("Poof", go.transform, Vector3.zero);
+        c.goodChest = new Sprite { name = "goodchest" };
+        c.badChest = new Sprite { name = "badchest" };
+        return EngineHost.Wire(c);
+    }
+
+    static UnlockAwardControl Awards()
+    {
+        UnlockAwardControl a = new GameObject("UnlockAwards").AddComponent<UnlockAwardControl>();
+        GameObject template = EngineHost.Prefab("AwardPopup");
+        UnlockAwardsDisplay d = template.AddComponent<UnlockAwardsDisplay>();
+        d.thisrend = template.AddComponent<SpriteRenderer>();
+        d.awardSprites = new Sprite[6];
+        for (int i = 0; i < 6; i++) d.awardSprites[i] = new Sprite { name = "award" + i };
+        d.awardAmountText = Text("Amount", Vector3.zero, template.transform);
+        d.unlockingText = Text("Unlocking", Vector3.zero, template.transform);
+        a.unlockAwardTemplate = template;
+        a.unlockAwardsPos = new[] { new Vector3(2f, 4f, -2f), new Vector3(2f, 3f, -2f), new Vector3(2f, 2f, -2f) };
+        return a;
+    }
+
+    // ---- CampaignCinema ----
+
+    /// <summary>
+    /// The cinema screen: three layouts (0 full picture, 1 a character's dialog with name card,
+    /// 2 up to three choices with portraits), each a container of NGUI widgets.
+    /// </summary>
+    public static CinemaDirector Cinema()
+    {
+        GameTest.MainCamera();
+        CinemaDirector d = new GameObject("CinemaDirector").AddComponent<CinemaDirector>();
+        d.canvas = Child("Canvas", d.transform, Vector3.zero).AddComponent<SpriteRenderer>();
+        d.cc = new ChoiceContainer[3];
+        for (int l = 0; l < 3; l++)
+        {
+            ChoiceContainer c = new ChoiceContainer();
+            c.totalContainer = Child("Layout" + l, d.transform, Vector3.zero);
+            c.skipButton = Child("Skip", c.totalContainer.transform, Vector3.zero);
+            c.characterName = new[] { Child("Name", c.totalContainer.transform, Vector3.zero).AddComponent<UILabel>() };
+            c.dialogText = new UILabel[3];
+            c.portrait = new UISprite[3];
+            for (int i = 0; i < 3; i++)
+            {
+                c.dialogText[i] = Child("Dialog" + i, c.totalContainer.transform, Vector3.zero).AddComponent<UILabel>();
+                c.portrait[i] = Child("Portrait" + i, c.totalContainer.transform, Vector3.zero).AddComponent<UISprite>();
+            }
+            c.characterBox = Child("NameCard", c.totalContainer.transform, Vector3.zero).AddComponent<UIButton>();
+            c.dialogBox = Child("DialogBox", c.totalContainer.transform, Vector3.zero).AddComponent<UIButton>();
+            d.cc[l] = c;
+        }
+        return EngineHost.Wire(d);
+    }
+
+    /// <summary>A cinema asset: a TheaterMode with the characters' templates and these pages (its Cinema children).</summary>
+    public static TheaterMode Theater(string name, params Cinema[] pages)
+    {
+        GameObject root = EngineHost.Prefab(name);
+        TheaterMode tm = root.AddComponent<TheaterMode>();
+        tm.defaultDialogColor = Color.grey;
+        tm.defaultCharacterColor = Color.white;
+        tm.charTemplates = root.AddComponent<CharacterTemplateContainer>();
+        tm.charTemplates.charTemplates = new CharacterTemplate[System.Enum.GetValues(typeof(CharNames)).Length];
+        for (int i = 0; i < tm.charTemplates.charTemplates.Length; i++)
+            tm.charTemplates.charTemplates[i] = new CharacterTemplate { portraitName = ((CharNames)i).ToString(), nameCardColor = new Color(0.1f * (i % 10), 0.5f, 0.5f, 1f), dialogBoxColor = new Color(0.5f, 0.1f * (i % 10), 0.5f, 1f) };
+        tm.cinemas = pages;
+        foreach (Cinema p in pages) p.transform.SetParent(root.transform);
+        EngineHost.RegisterResource("data/cinema/" + name, EngineHost.Asset(root));
+        return tm;
+    }
+
+    /// <summary>A page (a Cinema, not yet under its theater) with these choices.</summary>
+    public static Cinema Page(int layout, CharNames who, string picName, params Choices[] choices)
+    {
+        Cinema c = EngineHost.Prefab("Page").AddComponent<Cinema>();
+        c.layout = layout;
+        c.charportrait = who;
+        c.portraitName = string.Empty;
+        c.cinemaPicName = picName;
+        c.choices = choices;
+        return c;
+    }
+
+    public static Choices Choice(string caption, int gotoPage, string gotoScene = "", int flag = -1, int amount = 0, int increment = 0)
+    {
+        return new Choices { captionText = caption, gotoCinema = gotoPage, gotoScene = gotoScene, setglobalflag = flag, setglobalflagAmt = amount, setglobalflagincrement = increment, characterSprite = "face-" + caption };
+    }
+
+    /// <summary>A character's art, loaded from data/characters/NAME.</summary>
+    public static void Character(string name)
+    {
+        GameObject art = EngineHost.Prefab(name);
+        art.AddComponent<SpriteRenderer>();
+        EngineHost.RegisterResource("data/characters/" + name, art);
+    }
+
+    // ---- helpers ----
+
+    static GameObject Child(string name, Transform parent, Vector3 at)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent);
+        go.transform.localPosition = at;
+        return go;
+    }
+
+    static TextMeshPro Text(string name, Vector3 at, Transform parent) { return Child(name, parent, at).AddComponent<TextMeshPro>(); }
+
+    /// <summary>A text drawn over its shadow: the TextMesh on a parent that holds one too.</summary>
+    static TextMesh Shadowed(string name, Vector3 at, Transform parent)
+    {
+        TextMesh shadow = Child(name + "Shadow", parent, at).AddComponent<TextMesh>();
+        return Child(name, shadow.transform, Vector3.zero).AddComponent<TextMesh>();
+    }
+}
