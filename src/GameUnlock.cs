@@ -272,8 +272,8 @@ public class GameUnlock {
 		string save = PlayerPrefs.GetString("Crm", "0");
 		float fssr = float.Parse(save);
 		// This reverses SaveContractsRemaining. A stored value of -2721.64 gives (-2721.64 - 593)
-		// / -1657.32 = 2.
-		contractsRemaining =	(int)(( fssr - 593f)/-1657.32f);
+		// / -1657.32 = 2, rounded: float error can leave it just under (27 comes back 26.999998).
+		contractsRemaining =	Mathf.RoundToInt(( fssr - 593f)/-1657.32f);
 		
 		
 	}
@@ -284,7 +284,7 @@ public class GameUnlock {
 		}
 		else {
 			// For 2 contracts: 2 * -1657.32 + 593 = -2721.64. Zero is stored as "0", and loading
-			// that gives (0 - 593) / -1657.32, which truncates to 0.
+			// that gives (0 - 593) / -1657.32, which rounds to 0.
 			float rmval = (contractsRemaining * -1657.32f) + 593f;
 			PlayerPrefs.SetString("Crm",rmval.ToString());
 		}
