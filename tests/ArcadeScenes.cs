@@ -179,7 +179,7 @@ public static class ArcadeScenes
     }
 
     /// <summary>The contract popup, closed: 24 contracts, the first page of 12 portraits, Hire and Back.</summary>
-    static GameObject Contracts()
+    internal static GameObject Contracts()
     {
         GameObject holder = new GameObject("ContractSelectorPopup");
         holder.transform.position = new Vector3(0f, 0f, -5f);

@@ -101,8 +101,8 @@ public class CampaignTests : GameTest
     [InlineData(true, 2, "", "Choose a difficulty:")]
     public void ACampaignNeedsPremiumOrThePreviousWinWhereItSaysSo(bool premium, int progress, string refusal, string next)
     {
-        if (premium) SavedGame(9, progress, 16, 34858125, 1, 999);
-        else SavedGame(9, progress);
+        SavedGame(9, progress);
+        if (premium) BuyPremium();
         OpenMenu();
         menu.Saveindex1();
         menu.LeftButton();

@@ -129,14 +129,19 @@ public abstract class GameTest
     /// Premium bought as a player buys it, before the test's own launch: the test's own call makes the
     /// store pay, and the store screen's purchase path saves the premium marker. Then a new process.
     /// </summary>
-    protected static void BuyPremium()
+    protected static void BuyPremium() { Buy("tcprem", store => store.HandleBuyPremium()); }
+
+    /// <summary>The store's unlock-everything purchase, bought the same way.</summary>
+    protected static void BuyUnlockEverything() { Buy("unlockeverything", store => store.HandleUnlimitedTokens()); }
+
+    static void Buy(string productId, Action<StoreDirector> tap)
     {
         Launch();
         StoreDirector store;
         using (EngineHost.Building()) store = StoreScenes.Storefront();
         EngineHost.Step();
-        StoreStandIn.WillPay("tcprem");
-        store.HandleBuyPremium();
+        StoreStandIn.WillPay(productId);
+        tap(store);
         EngineHost.Step();
         NewProcess();
     }

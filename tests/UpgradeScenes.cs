@@ -1,4 +1,3 @@
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -142,7 +141,7 @@ public static class UpgradeScenes
     /// <summary>The arcade shop's contract popup (ArcadeScenes), completed.</summary>
     public static ContractSelectorPopup ContractPopup()
     {
-        GameObject holder = (GameObject)typeof(ArcadeScenes).GetMethod("Contracts", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        GameObject holder = ArcadeScenes.Contracts();
         return Complete(holder.GetComponent<ContractSelectorPopup>());
     }
 

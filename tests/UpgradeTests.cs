@@ -220,19 +220,12 @@ public class UpgradeTests : GameTest
         NoErrors();
     }
 
-    /// <summary>The store's unlock-everything purchase, as it saves it: unlock 13 at 999999.</summary>
-    static void SaveUnlockEverything()
-    {
-        GodController.GAMEUNLOCK.SetUnlock(13, 999999);
-        GodController.GAMEUNLOCK.SaveGame();
-    }
-
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
     public void BuyAllSkillsIsOfferedOnlyAfterTheUnlockEverythingPurchase(bool bought)
     {
-        if (bought) SaveUnlockEverything();
+        if (bought) BuyUnlockEverything();
         PlayerPrefs.SetInt("UPGRADEtokens", 3);
         UpgradeDirector ud = OpenUpgrades();
         Assert.Equal(bought ? "[FFFF00]9999 Tokens Available[-]" : "[FFFF00]3 Tokens Available[-]", ud.tokenLabel.text);
