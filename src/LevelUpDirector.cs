@@ -178,9 +178,9 @@ public class LevelUpDirector : MonoBehaviour
 
         // The tutorial runs automatically only in campaign 0, and only the first time. The flag is
         // set before the tutorial is shown, so leaving mid-tutorial does not replay it.
-        if (OverWorldDataLoader.camp.adventure.campaignNum == 0 && !OverWorldDataLoader.camp.adventure.tutorialLevelSkip)
+        if (OverWorldDataLoader.camp.adventure.campaignNum == 0 && !OverWorldDataLoader.camp.adventure.tutorialArmySkip)
         {
-            OverWorldDataLoader.camp.adventure.tutorialLevelSkip = true;
+            OverWorldDataLoader.camp.adventure.tutorialArmySkip = true;
             tutorialWindow.gameObject.SetActive(true);
             clickShield.SetActive(true);
             GodController.showTutorial = false;

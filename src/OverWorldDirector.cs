@@ -401,6 +401,7 @@ public class OverWorldDirector : MonoBehaviour {
 		PlayerPrefs.SetString("CAMPAIGN"+OverWorldDataLoader.camp.saveNum.ToString(), OverWorldDataLoader.camp.adventure.SaveGame());
 		PlayerPrefs.Save();
 		GodController.currentStep = "CAMPAIGN Mode Dif: "+OverWorldDataLoader.camp.adventure.difficulty.ToString()+", Level: "+OverWorldDataLoader.camp.adventure.turnNum.ToString()+", Adventure: "+OverWorldDataLoader.camp.adventure.adventureNum.ToString()+", Army: "+ OverWorldDataLoader.camp.adventure.armyName;
+		Destroy(OverWorldDataLoader.camp.gameObject);
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Feedback");
 	}
 	

@@ -299,9 +299,11 @@ public class CampaignTests : GameTest
         Assert.Empty(EngineHost.Errors);
     }
 
-    /// <summary>Main Menu saves and lets the campaign go: the menu then continues the slot the player picks.</summary>
-    [Fact]
-    public void AfterMainMenuTheMenuContinuesThePickedSlot()
+    /// <summary>Main Menu, or Feedback and back, saves and lets the campaign go: the menu then continues the slot the player picks.</summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AfterMainMenuTheMenuContinuesThePickedSlot(bool viaFeedback)
     {
         SavedGame(9, 1);
         Adventure other = NewCampaign(slot: 1);
@@ -311,7 +313,15 @@ public class CampaignTests : GameTest
         NewCampaign(slot: 0);
         Load("CampaignOverworld");
         EngineHost.Step();
-        Tap("MainMenuButton");
+        if (viaFeedback)
+        {
+            FeedbackDirector feedback = null;
+            OnScene("Feedback", () => feedback = ShareScenes.Feedback());
+            map.HandleFeedback();
+            EngineHost.Step();
+            feedback.HandleBack();
+        }
+        else Tap("MainMenuButton");
         EngineHost.Run(2f);
         Assert.Equal("StartGame", ActiveScene);
         Tap("GameType");
@@ -473,6 +483,29 @@ public class CampaignTests : GameTest
         EngineHost.Step();
         Assert.Equal("CampaignOverworld", ActiveScene);
         Assert.Equal((1000 - cost).ToString(), map.goldAmtText.text);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>The army screen's tutorial opens once in the prologue; the saved campaign remembers it.</summary>
+    [Fact]
+    public void TheArmyTutorialOpensOnceInThePrologueAndTheSaveRemembersIt()
+    {
+        Launch();
+        CampaignScenes.Adventure("Prologue0", adventureNum: 0, difficulty: 0);
+        GodController.adventureName = "Prologue0";
+        CampaignScenes.Start(0);
+        Load("CampaignLevelArmy");
+        EngineHost.Step();
+        Assert.True(army.tutorialWindow.gameObject.activeSelf);
+        PlayerPrefs.SetString("CAMPAIGN0", OverWorldDataLoader.camp.adventure.SaveGame());
+
+        NewProcess();
+        Launch();
+        CampaignScenes.Adventure("Prologue0", adventureNum: 0, difficulty: 0);
+        CampaignScenes.Start(0);
+        Load("CampaignLevelArmy");
+        EngineHost.Step();
+        Assert.False(army.tutorialWindow.gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
 
