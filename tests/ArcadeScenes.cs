@@ -217,7 +217,7 @@ public static class ArcadeScenes
         return holder;
     }
 
-    static UnlockAwardControl Awards()
+    internal static UnlockAwardControl Awards()
     {
         UnlockAwardControl a = new GameObject("UnlockAwards").AddComponent<UnlockAwardControl>();
         GameObject template = EngineHost.Prefab("AwardPopup");

@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using static CampaignScenes;
 
 /// <summary>
 /// The scenes around a campaign battle, built as Unity would load them, with the game's own
@@ -13,7 +14,7 @@ public static class CampaignBattleScenes
 {
     // ---- CampaignPreBattle ----
 
-    public static void PreBattle()
+    public static PreBattleDirector PreBattle()
     {
         GameTest.MainCamera();
         PreBattleDirector d = new GameObject("PreBattleDirector").AddComponent<PreBattleDirector>();
@@ -23,17 +24,18 @@ public static class CampaignBattleScenes
         d.settings = GameTest.Button("Settings-Button", new Vector3(2f, 4.5f, 0f));
         OWArmyPreContainer army = new GameObject("ArmyContainer").AddComponent<OWArmyPreContainer>();
         army.transform.SetParent(d.uiroot.transform);
-        army.armyText = Shadowed("ArmyText", Vector3.zero, army.transform);
-        army.armyLevel = Shadowed("ArmyLevel", Vector3.zero, army.transform);
-        army.defeatedText = Shadowed("DefeatedText", Vector3.zero, army.transform);
+        army.armyText = Shadowed("ArmyText", army.transform);
+        army.armyLevel = Shadowed("ArmyLevel", army.transform);
+        army.defeatedText = Shadowed("DefeatedText", army.transform);
         d.armyContainer = EngineHost.Wire(army);
         ReservesContainer reserves = new GameObject("Reserves").AddComponent<ReservesContainer>();
         reserves.transform.SetParent(d.uiroot.transform);
-        reserves.armyName = Shadowed("ArmyName", Vector3.zero, reserves.transform);
-        reserves.reservesText = Shadowed("ReservesText", Vector3.zero, reserves.transform);
+        reserves.armyName = Shadowed("ArmyName", reserves.transform);
+        reserves.reservesText = Shadowed("ReservesText", reserves.transform);
         EngineHost.Wire(reserves);
-        d.contractPopup = Contracts();
+        d.contractPopup = UpgradeScenes.ContractPopup();
         d.pauseMenu = PauseMenu();
+        return d;
     }
 
     /// <summary>The pause window (buttons 1BUTTONSresume and 4BUTTONSexit, tag PauseMenu) with its two volume sliders.</summary>
@@ -45,62 +47,18 @@ public static class CampaignBattleScenes
         pm.slide.sliders = new SliderControl[2];
         for (int i = 0; i < 2; i++)
         {
-            SliderControl slider = Child("Slider" + i, root.transform, Vector3.zero).AddComponent<SliderControl>();
+            SliderControl slider = Child("Slider" + i, root.transform).AddComponent<SliderControl>();
             slider.displaySprite = slider.gameObject.AddComponent<SpriteRenderer>();
             slider.sliderValues = new Sprite[6];
             for (int v = 0; v < 6; v++) slider.sliderValues[v] = new Sprite { name = "volume " + v + "/5" };
             pm.slide.sliders[i] = slider;
         }
-        pm.resumeText = Text("ResumeText", new Vector3(0f, 1f, -0.1f), root.transform);
-        pm.exitText = Text("ExitText", new Vector3(0f, 0f, -0.1f), root.transform);
+        pm.resumeText = Text("ResumeText", root.transform, new Vector3(0f, 1f, -0.1f));
+        pm.exitText = Text("ExitText", root.transform, new Vector3(0f, 0f, -0.1f));
         pm.timedChest = Child("TimedChest", root.transform, new Vector3(0f, 2f, 0f));
         GameTest.Button("1BUTTONSresume", new Vector3(0f, 1f, 0f), "PauseMenu", root.transform);
         GameTest.Button("4BUTTONSexit", new Vector3(0f, 0f, 0f), "PauseMenu", root.transform);
         return root;
-    }
-
-    /// <summary>
-    /// The contract popup (hidden, in front at z = -5): the 24 contracts (18-23 campaign-only),
-    /// Portrait0-11 for a page of them, MetalArrow/MetalArrowR, ButtonHire and NextButton (tag ArcadeButton).
-    /// </summary>
-    static ContractSelectorPopup Contracts()
-    {
-        GameObject holder = new GameObject("ContractSelectorPopup");
-        holder.transform.position = new Vector3(0f, 0f, -5f);
-        Transform t = holder.transform;
-        ContractSelectorPopup c = holder.AddComponent<ContractSelectorPopup>();
-        c.contractList = new Contract[24];
-        for (int i = 0; i < 24; i++)
-        {
-            c.contractList[i] = Child("Contract" + i, t, Vector3.zero).AddComponent<Contract>();
-            c.contractList[i].contractType = i;
-            c.contractList[i].contractName = "Contract " + i;
-            c.contractList[i].campaignOnly = i >= 18;
-        }
-        c.contractPortraits = new ContractPortrait[12];
-        for (int i = 0; i < 12; i++)
-        {
-            GameObject b = GameTest.Button("Portrait" + i, new Vector3(-1.8f + 1.2f * (i % 4), 3f - 0.8f * (i / 4), 0f), "ArcadeButton", t);
-            ContractPortrait p = b.AddComponent<ContractPortrait>();
-            p.contractImage = b.AddComponent<SpriteRenderer>();
-            p.contractText = Text("Text", Vector3.zero, b.transform);
-            p.boxFX = Child("FX", b.transform, Vector3.zero);
-            c.contractPortraits[i] = p;
-        }
-        GameTest.Button("MetalArrow", new Vector3(-2.5f, 0f, 0f), "ArcadeButton", t);
-        GameTest.Button("MetalArrowR", new Vector3(2.5f, 0f, 0f), "ArcadeButton", t);
-        c.bigContractHolder = Child("BigContract", t, Vector3.zero);
-        c.bigContractNameText = Text("Name", Vector3.zero, c.bigContractHolder.transform);
-        c.bigContractDescription = Text("Description", Vector3.zero, c.bigContractHolder.transform);
-        c.bigContractQtyRemaining = Text("Remaining", Vector3.zero, c.bigContractHolder.transform);
-        c.hireButtonHolder = Child("Hire", t, Vector3.zero);
-        GameTest.Button("ButtonHire", new Vector3(1.5f, -3.5f, 0f), "ArcadeButton", c.hireButtonHolder.transform);
-        c.hireButtonText = Text("HireText", Vector3.zero, c.hireButtonHolder.transform);
-        GameTest.Button("NextButton", new Vector3(-1.5f, -3.5f, 0f), "ArcadeButton", t);
-        c.pageNumText = Text("Page", Vector3.zero, t);
-        EngineHost.Wire(c);
-        holder.SetActive(false);
-        return c;
     }
 
     // ---- the mine ----
@@ -121,7 +79,7 @@ public static class CampaignBattleScenes
             c.hpbar = bar;
             c.hp = hp;
             c.hasGem = gem;
-            c.rockbreak = Child("RockBreak", rock.transform, Vector3.zero).AddComponent<ParticleSystem>();
+            c.rockbreak = Child("RockBreak", rock.transform).AddComponent<ParticleSystem>();
             c.deathsound = new AudioClip { name = "rockdeath" };
             c.hitsound = new AudioClip { name = "rockhit" };
         }
@@ -143,17 +101,17 @@ public static class CampaignBattleScenes
         for (int i = 0; i < 4; i++) d.victoryAnim[i] = Child(headers[i], t, new Vector3(0f, 4f, 0f));
         d.vicText = new GameObject[6];
         for (int i = 0; i < 6; i++) d.vicText[i] = EngineHost.Prefab("BonusRow" + i);
-        d.rowText = new[] { Text("Row1", new Vector3(0f, 3f, 0f), t), Text("Row2", new Vector3(0f, 2.5f, 0f), t) };
-        d.description = Shadowed("Description", new Vector3(0f, 3.5f, 0f), t);
+        d.rowText = new[] { Text("Row1", t, new Vector3(0f, 3f, 0f)), Text("Row2", t, new Vector3(0f, 2.5f, 0f)) };
+        d.description = Shadowed("Description", t, new Vector3(0f, 3.5f, 0f));
         d.endButton = GameTest.Button("button-BackToMain", new Vector3(0f, -3.5f, 0f), "Button_Restart", t);
         d.settings = GameTest.Button("Settings-Button", new Vector3(2f, 4.5f, 0f), "Button_Restart", t);
         d.casualties = new GameObject("Casualties").AddComponent<GenericTextMeshHolder>();
         d.casualties.tmpros = new TextMeshPro[8];
-        for (int i = 0; i < 8; i++) d.casualties.tmpros[i] = Text("Casualty" + i, Vector3.zero, d.casualties.transform);
-        d.casualtyObject = Child("CasualtyIcons", t, Vector3.zero);
+        for (int i = 0; i < 8; i++) d.casualties.tmpros[i] = Text("Casualty" + i, d.casualties.transform);
+        d.casualtyObject = Child("CasualtyIcons", t);
         d.awardChest = new AwardChests[5];
         for (int i = 0; i < 5; i++) d.awardChest[i] = Chest(Chests[i], ChestAt[i], t);
-        d.unlockAwardControl = Awards();
+        d.unlockAwardControl = ArcadeScenes.Awards();
         EngineHost.Wire(d);
     }
 
@@ -163,28 +121,13 @@ public static class CampaignBattleScenes
         go.AddComponent<SpriteRenderer>();
         AwardChests c = go.AddComponent<AwardChests>();
         c.anim = go.AddComponent<Animator>();
-        c.awardText = Shadowed("Award", Vector3.zero, go.transform);
-        c.confetti = Child("Confetti", go.transform, Vector3.zero);
-        c.badfetti = Child("Badfetti", go.transform, Vector3.zero);
-        c.startPoof = Child("Poof", go.transform, Vector3.zero);
+        c.awardText = Shadowed("Award", go.transform);
+        c.confetti = Child("Confetti", go.transform);
+        c.badfetti = Child("Badfetti", go.transform);
+        c.startPoof = Child("Poof", go.transform);
         c.goodChest = new Sprite { name = "goodchest" };
         c.badChest = new Sprite { name = "badchest" };
         return EngineHost.Wire(c);
-    }
-
-    static UnlockAwardControl Awards()
-    {
-        UnlockAwardControl a = new GameObject("UnlockAwards").AddComponent<UnlockAwardControl>();
-        GameObject template = EngineHost.Prefab("AwardPopup");
-        UnlockAwardsDisplay d = template.AddComponent<UnlockAwardsDisplay>();
-        d.thisrend = template.AddComponent<SpriteRenderer>();
-        d.awardSprites = new Sprite[6];
-        for (int i = 0; i < 6; i++) d.awardSprites[i] = new Sprite { name = "award" + i };
-        d.awardAmountText = Text("Amount", Vector3.zero, template.transform);
-        d.unlockingText = Text("Unlocking", Vector3.zero, template.transform);
-        a.unlockAwardTemplate = template;
-        a.unlockAwardsPos = new[] { new Vector3(2f, 4f, -2f), new Vector3(2f, 3f, -2f), new Vector3(2f, 2f, -2f) };
-        return a;
     }
 
     // ---- CampaignCinema ----
@@ -197,23 +140,23 @@ public static class CampaignBattleScenes
     {
         GameTest.MainCamera();
         CinemaDirector d = new GameObject("CinemaDirector").AddComponent<CinemaDirector>();
-        d.canvas = Child("Canvas", d.transform, Vector3.zero).AddComponent<SpriteRenderer>();
+        d.canvas = Child("Canvas", d.transform).AddComponent<SpriteRenderer>();
         d.cc = new ChoiceContainer[3];
         for (int l = 0; l < 3; l++)
         {
             ChoiceContainer c = new ChoiceContainer();
-            c.totalContainer = Child("Layout" + l, d.transform, Vector3.zero);
-            c.skipButton = Child("Skip", c.totalContainer.transform, Vector3.zero);
-            c.characterName = new[] { Child("Name", c.totalContainer.transform, Vector3.zero).AddComponent<UILabel>() };
+            c.totalContainer = Child("Layout" + l, d.transform);
+            c.skipButton = Child("Skip", c.totalContainer.transform);
+            c.characterName = new[] { Child("Name", c.totalContainer.transform).AddComponent<UILabel>() };
             c.dialogText = new UILabel[3];
             c.portrait = new UISprite[3];
             for (int i = 0; i < 3; i++)
             {
-                c.dialogText[i] = Child("Dialog" + i, c.totalContainer.transform, Vector3.zero).AddComponent<UILabel>();
-                c.portrait[i] = Child("Portrait" + i, c.totalContainer.transform, Vector3.zero).AddComponent<UISprite>();
+                c.dialogText[i] = Child("Dialog" + i, c.totalContainer.transform).AddComponent<UILabel>();
+                c.portrait[i] = Child("Portrait" + i, c.totalContainer.transform).AddComponent<UISprite>();
             }
-            c.characterBox = Child("NameCard", c.totalContainer.transform, Vector3.zero).AddComponent<UIButton>();
-            c.dialogBox = Child("DialogBox", c.totalContainer.transform, Vector3.zero).AddComponent<UIButton>();
+            c.characterBox = Child("NameCard", c.totalContainer.transform).AddComponent<UIButton>();
+            c.dialogBox = Child("DialogBox", c.totalContainer.transform).AddComponent<UIButton>();
             d.cc[l] = c;
         }
         return EngineHost.Wire(d);
@@ -259,24 +202,5 @@ public static class CampaignBattleScenes
         GameObject art = EngineHost.Prefab(name);
         art.AddComponent<SpriteRenderer>();
         EngineHost.RegisterResource("data/characters/" + name, art);
-    }
-
-    // ---- helpers ----
-
-    static GameObject Child(string name, Transform parent, Vector3 at)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        go.transform.localPosition = at;
-        return go;
-    }
-
-    static TextMeshPro Text(string name, Vector3 at, Transform parent) { return Child(name, parent, at).AddComponent<TextMeshPro>(); }
-
-    /// <summary>A text drawn over its shadow: the TextMesh on a parent that holds one too.</summary>
-    static TextMesh Shadowed(string name, Vector3 at, Transform parent)
-    {
-        TextMesh shadow = Child(name + "Shadow", parent, at).AddComponent<TextMesh>();
-        return Child(name, shadow.transform, Vector3.zero).AddComponent<TextMesh>();
     }
 }

@@ -26,7 +26,7 @@ public class CampaignBattleTests : GameTest
         CampaignScenes.Adventure("TestCampaign", 1, 0, steps);
         for (int i = 0; i < steps; i++) EngineHost.RegisterResource("backgrounds/Map" + i, Resources.Load("backgrounds/Arcade0"));
         Adventure a = CampaignScenes.Start();
-        OnScene("CampaignPreBattle", CampaignBattleScenes.PreBattle);
+        OnScene("CampaignPreBattle", () => CampaignBattleScenes.PreBattle());
         OnScene("CampaignCombat", BattleScene.Build);
         OnScene("CampaignPostBattle", CampaignBattleScenes.PostBattle);
         foreach (string scene in new[] { "CampaignOverworld", "CampaignCinema", "CampaignArtifact", "CampaignVictory", "CampaignGameOver", "Unlocks" })

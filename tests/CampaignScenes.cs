@@ -449,17 +449,8 @@ public static class CampaignScenes
         d.facebookShareButton = Child("ShareButton", t, new Vector3(0f, -4f, 0f));
         d.victoryParticles = Child("VictoryParticles", t);
         d.campRecords = new CampaignRecords();
-        UnlockAwardControl a = Child("UnlockAwards", t).AddComponent<UnlockAwardControl>();
-        GameObject template = EngineHost.Prefab("AwardPopup");
-        UnlockAwardsDisplay display = template.AddComponent<UnlockAwardsDisplay>();
-        display.thisrend = template.AddComponent<SpriteRenderer>();
-        display.awardSprites = new Sprite[6];
-        for (int i = 0; i < 6; i++) display.awardSprites[i] = new Sprite { name = "award" + i };
-        display.awardAmountText = Text("Amount", template.transform);
-        display.unlockingText = Text("Unlocking", template.transform);
-        a.unlockAwardTemplate = template;
-        a.unlockAwardsPos = new[] { new Vector3(2f, 4f, -2f), new Vector3(2f, 3f, -2f), new Vector3(2f, 2f, -2f) };
-        d.unlockAwardControl = a;
+        d.unlockAwardControl = ArcadeScenes.Awards();
+        d.unlockAwardControl.transform.SetParent(t, false);
         return d;
     }
 

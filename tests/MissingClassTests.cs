@@ -181,19 +181,7 @@ public class MissingClassTests : GameTest
     [Fact]
     public void ThePreBattleScreenStartsTheCampaignBattleWithTheArmy()
     {
-        OnScene("CampaignPreBattle", () =>
-        {
-            MainCamera();
-            PreBattleDirector director = new GameObject("PreBattleDirector").AddComponent<PreBattleDirector>();
-            director.uiroot = new GameObject("UIRoot");
-            Button("Button-StartBattle", new Vector3(0f, -2f, 0f), "Button_Restart", director.uiroot.transform);
-            director.settings = Button("Settings-Button", new Vector3(2f, 4.5f, 0f));
-            OWArmyPreContainer army = EngineHost.Wire(new GameObject("ArmyContainer").AddComponent<OWArmyPreContainer>());
-            army.armyText = ShadowedText("ArmyText");
-            army.armyLevel = ShadowedText("ArmyLevel");
-            army.defeatedText = ShadowedText("DefeatedText");
-            director.armyContainer = army;
-        });
+        OnScene("CampaignPreBattle", () => CampaignBattleScenes.PreBattle());
         OnScene("CampaignCombat", () => { });
         Launch();
         Adventure adventure = UnlockScenes.Campaign();
@@ -214,14 +202,5 @@ public class MissingClassTests : GameTest
         Assert.Equal(2, GodController.difficulty);
         Assert.Equal(GodController.GameType.Campaign, GodController.gameType);
         Assert.Empty(EngineHost.Errors);
-    }
-
-    /// <summary>A text drawn over its shadow: the TextMesh on a parent that holds one too.</summary>
-    static TextMesh ShadowedText(string name)
-    {
-        TextMesh shadow = new GameObject(name + "Shadow").AddComponent<TextMesh>();
-        TextMesh text = new GameObject(name).AddComponent<TextMesh>();
-        text.transform.SetParent(shadow.transform);
-        return text;
     }
 }

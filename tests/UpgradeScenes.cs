@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using static CampaignScenes;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -119,25 +120,6 @@ public static class UpgradeScenes
         return chest;
     }
 
-    // ---- CampaignPreBattle ----
-
-    public static PreBattleDirector PreBattle()
-    {
-        GameTest.MainCamera();
-        PreBattleDirector director = new GameObject("PreBattleDirector").AddComponent<PreBattleDirector>();
-        director.uiroot = new GameObject("UIRoot");
-        GameTest.Button("Button-CONTRACT", new Vector3(-2f, -2f, 0f), "Button_Restart", director.uiroot.transform);
-        GameTest.Button("Button-StartBattle", new Vector3(2f, -2f, 0f), "Button_Restart", director.uiroot.transform);
-        director.settings = GameTest.Button("Settings-Button", new Vector3(2f, 4.5f, 0f));
-        OWArmyPreContainer army = new GameObject("ArmyContainer").AddComponent<OWArmyPreContainer>();
-        army.armyText = ShadowedText("ArmyText");
-        army.armyLevel = ShadowedText("ArmyLevel");
-        army.defeatedText = ShadowedText("DefeatedText");
-        director.armyContainer = EngineHost.Wire(army);
-        director.contractPopup = ContractPopup();
-        return director;
-    }
-
     /// <summary>The arcade shop's contract popup (ArcadeScenes), completed.</summary>
     public static ContractSelectorPopup ContractPopup()
     {
@@ -162,14 +144,6 @@ public static class UpgradeScenes
         GameTest.Button("MetalArrow", new Vector3(-2.5f, -4.5f, 0f), "ArcadeButton", popup.transform);
         GameTest.Button("MetalArrowR", new Vector3(2.5f, -4.5f, 0f), "ArcadeButton", popup.transform);
         return popup;
-    }
-
-    /// <summary>A text drawn over its shadow: the TextMesh on a parent that holds one too.</summary>
-    static TextMesh ShadowedText(string name)
-    {
-        GameObject shadow = new GameObject(name + "Shadow");
-        shadow.AddComponent<TextMesh>();
-        return Child(name, shadow.transform).AddComponent<TextMesh>();
     }
 
     /// <summary>
@@ -213,15 +187,4 @@ public static class UpgradeScenes
         GameTest.Button("Button-Back", new Vector3(1.5f, -3f, 0f));
         return d;
     }
-
-    // ---- parts ----
-
-    static GameObject Child(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    static UILabel Label(string name, Transform parent) { return Child(name, parent).AddComponent<UILabel>(); }
 }

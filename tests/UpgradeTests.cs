@@ -329,7 +329,7 @@ public class UpgradeTests : GameTest
     /// </summary>
     static ContractSelectorPopup OpenContracts(bool campaign)
     {
-        OnScene("CampaignPreBattle", () => UpgradeScenes.PreBattle());
+        OnScene("CampaignPreBattle", () => CampaignBattleScenes.PreBattle());
         OnScene("ArcadeVictory", UpgradeScenes.ArcadeVictory);
         OnScene("Unlocks", () => UnlockScenes.Build());
         Launch();
