@@ -3050,9 +3050,6 @@ public class GameController : MonoBehaviour {
         if (homeTowers == enemyTowers) {
             GodController.latestResult = 0;
         } else if ((enemyTowers - homeTowers) > 0) {
-            // This levelTime reset is overwritten a few lines down by the elapsed-time
-            // calculation.
-            GodController.levelTime = 0;
             GodController.latestResult = -1;
             GodController.enemyWins++;
         } else {

@@ -173,7 +173,8 @@ public static class GodController {
 
 	/// <summary>
 	/// Entry 0 is the coin; 1 to 11 are the chest power-ups in the order SpendPowerUp tests their
-	/// effects. number is the index; spriteNum and noticeNum are the index minus one.
+	/// effects. number is the index; spriteNum and noticeNum are the index minus one, but for
+	/// Ballista's notice, 11: a negative notice number is the other side's, and -0 is 0.
 	/// </summary>
 	public static PowerUpBonus[] PowerUpStats = MakePowerUpStats();
 	public static int maxPowerUpArrayLength = PowerUpStats.Length;
@@ -299,6 +300,9 @@ public static class GodController {
 		showTutorial = PlayerPrefs.GetInt(SAVEtutorialSetting, 1) == 1;
 		upgradeTutorialSkip = PlayerPrefs.GetInt("upgradeTutorialSkip", 0);
 		SAVEtutorialLevel = PlayerPrefs.GetInt("SAVEtutorialLevel", 1);
+		// Each launch counts as a play; the main menu's tutorial entry goes after the tenth.
+		numTotalPlays = PlayerPrefs.GetInt("NUMTOTALPLAYS", 0) + 1;
+		PlayerPrefs.SetInt("NUMTOTALPLAYS", numTotalPlays);
 
 		// Tower upgrades, skill tokens and skill unlocks
 		towerlevels = PlayerPrefs.GetInt("TOWERLEVELS", 0);
@@ -683,7 +687,7 @@ public static class GodController {
 	static PowerUpBonus[] MakePowerUpStats() {
 		return new PowerUpBonus[] {
 			new PowerUpBonus { number = 0, name = "Coin", description = "Gold for your army.", isCoin = true, spriteNum = -1, noticeNum = -1 },
-			new PowerUpBonus { number = 1, name = "Ballista", description = "Ballistas rise on your towers and fire at the enemy.", isBallista = true, spawntime = 10f, spriteNum = 0, noticeNum = 0 },
+			new PowerUpBonus { number = 1, name = "Ballista", description = "Ballistas rise on your towers and fire at the enemy.", isBallista = true, spawntime = 10f, spriteNum = 0, noticeNum = 11 },
 			new PowerUpBonus { number = 2, name = "Yellows", description = "Only yellow direct damage spells for a while.", isYellows = true, spawntime = 10f, spriteNum = 1, noticeNum = 1 },
 			new PowerUpBonus { number = 3, name = "Champions", description = "Your towers spawn champions for a while.", isChampionSpawn = true, spawntime = 15f, spriteNum = 2, noticeNum = 2 },
 			new PowerUpBonus { number = 4, name = "Slow", description = "Slows down enemy units.", speedDownAmt = -10f, spawntime = 7f, spriteNum = 3, noticeNum = 3 },

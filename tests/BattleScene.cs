@@ -432,7 +432,7 @@ public static class BattleScene
     {
         GameObject obj = new GameObject("PowerUpNotices");
         PowerUpDisplayManager pudm = obj.AddComponent<PowerUpDisplayManager>();
-        // One notice per number: the power-ups (0-10), the minute's power-up of everything (10) and doom (13).
+        // One notice per number: the power-ups (1-11), the minute's power-up of everything (10) and doom (13).
         pudm.notices = new GameObject[14];
         for (int i = 0; i < pudm.notices.Length; i++) pudm.notices[i] = Blank("Notice" + i);
         pudm.friendlySide = Child("FriendlySide", obj.transform, new Vector3(0f, 2f, -2f)).transform;

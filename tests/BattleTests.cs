@@ -761,7 +761,7 @@ public class BattleTests : GameTest
         Assert.Equal(0f, GodController.powerUP2bns.initTime);
         // 50 a level for the power-up (and the usual 2 a level for each enemy unit killed meanwhile).
         Assert.Equal(score + 50 * (GodController.level + 1) + 2 * GodController.level * (GodController.enemyCasualties - enemyLosses), GodController.arcScore);
-        Assert.NotNull(GameObject.Find("Notice" + (powerUp - 1) + "(Clone)"));
+        Assert.NotNull(GameObject.Find("Notice" + (powerUp == 1 ? 11 : powerUp - 1) + "(Clone)"));
         switch (powerUp)
         {
             case 1:

@@ -235,6 +235,7 @@ public class CampaignBattleTests : GameTest
         a.campaign[0].bossName = boss;
         EngineHost.RegisterResource("data/boss/Castle2", EngineHost.Prefab("CastleBoss"));
         GameController gc = StartBattle(GodController.BattleType.Campaign);
+        float began = Time.time;
         EngineHost.Step();
         Assert.Equal(boss != "", GameObject.Find("CastleBoss(Clone)") != null);
 
@@ -246,6 +247,8 @@ public class CampaignBattleTests : GameTest
         Assert.InRange(Time.time - start, delay, delay + 0.1f);
         Assert.Equal(result, GodController.latestResult);
         Assert.Equal(arcVictory, GodController.arcVictory);
+        // The battle's length, won or lost, goes on to the campaign's clock.
+        Assert.InRange(GodController.levelTime, 0.5f, Time.time - began);
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -322,7 +322,7 @@ public static class CampaignScenes
     public static readonly string[] StatButtons = {
         "Button-Speed", "Button-HP", "Button-Critical", "Button-Weapon", "Button-Armor",
         "Button-Blues", "Button-Greens", "Button-Yellows", "Button-Reds", "Button-Siege",
-        "Button-TowerHP", "Button-Champion", "Button-GoldFind", "Button-Leadership", "Button-Bonus" };
+        "Button-TowerHP", "Button-Champions", "Button-GoldFind", "Button-Leadership", "Button-Bonus" };
 
     /// <summary>
     /// The army screen: five pages moved on screen one at a time (0 the lanes with their plus,

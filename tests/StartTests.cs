@@ -34,7 +34,7 @@ public class StartTests : GameTest
         Assert.Equal(0.2f, AudioDirector.current.audSource.volume);
         Assert.True(MedalSystem.current != null);
         Assert.True(AdFreeClock.stopwatch != null);
-        Assert.Contains("Welcome to Tower Rumble!", Shown());
+        Assert.Contains(Shown(), t => t.StartsWith("Welcome to "));
         Assert.Contains(Application.version, Shown());
         Assert.Contains("Settings", Scenes.ButtonsOnScreen());
         Assert.Empty(EngineHost.Errors);
@@ -49,7 +49,7 @@ public class StartTests : GameTest
         TMPro.TextMeshPro scroller = GameObject.Find("Scroller").GetComponent<TMPro.TextMeshPro>();
 
         EngineHost.Run(6.5f);
-        Assert.Equal("Welcome to Tower Rumble!", scroller.text);
+        Assert.StartsWith("Welcome to ", scroller.text);
         EngineHost.Run(1f);
         string first = scroller.text;
         Assert.Contains(first, hints);

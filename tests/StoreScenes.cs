@@ -34,7 +34,7 @@ public static class StoreScenes
         d.premiumstore = new[] { premium };
         d.pricing = new[]
         {
-            Product("Tower Rumble Premium", 2.99f, 16, false, Label("PremiumPrice", new Vector3(1.5f, 1.5f, -1f), free.transform)),
+            Product("Premium", 2.99f, 16, false, Label("PremiumPrice", new Vector3(1.5f, 1.5f, -1f), free.transform)),
             Product("Armies Pack", 0.99f, 14, true, Label("ArmiesPrice", new Vector3(1.5f, 0.9f, -1f), free.transform)),
             Product("Campaigns Pack", 0.99f, 15, true, Label("CampaignsPrice", new Vector3(1.5f, 0.3f, -1f), free.transform)),
             Product("Unlock Everything", 1.99f, 13, false, Label("UnlockEverythingPrice", new Vector3(1.5f, -0.5f, -1f), null)),

@@ -222,10 +222,10 @@ public class TwoPlayerTests : GameTest
     public void TheDuelGivesEachSideItsOwnDiceGoldAndPowerUpsAndEndsWhenASideLosesTwoTowers()
     {
         MatchAtRound(1);
-        // Left from the break: player 1 bought Slow and kept 2 gold, player 2 bought Heal and kept 6.
+        // Left from the break: player 1 bought Slow and kept 2 gold, player 2 bought Ballista and kept 6.
         GodController.powerUP1bns.Clone(GodController.PowerUpStats[4]);
         GodController.powerUP1bns.initTime = 3f;
-        GodController.epowerUP1bns.Clone(GodController.PowerUpStats[5]);
+        GodController.epowerUP1bns.Clone(GodController.PowerUpStats[1]);
         GodController.epowerUP1bns.initTime = 3f;
         GodController.friendGold = 2;
         GodController.enemyGold = 6;
@@ -239,9 +239,10 @@ public class TwoPlayerTests : GameTest
         Assert.Equal("2", gc.pumc.goldText.text);
         Assert.Equal("6", gc.epumc.goldText.text);
         Assert.Equal("powerup3", gc.pumc.powerUP1.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal("powerup4", gc.epumc.powerUP1.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("powerup0", gc.epumc.powerUP1.GetComponent<SpriteRenderer>().sprite.name);
 
-        // Player 2 picks a die face and spends the Heal: only player 2's dice and bar change.
+        // Player 2 picks a die face and spends the Ballista: only player 2's dice and bar change,
+        // and its notice shows on player 2's side.
         Tap("EDie1");
         Assert.NotEqual(-1, gc.enemyDiceControl.GetComponent<DiceMasterControl>().GetSideDecalNum(1));
         Assert.Equal(-1, gc.diceControl.GetComponent<DiceMasterControl>().GetSideDecalNum(1));
@@ -250,12 +251,12 @@ public class TwoPlayerTests : GameTest
         Assert.False(gc.epumc.powerUP1.GetComponent<SpriteRenderer>().enabled);
         Assert.NotEqual(0f, GodController.powerUP1bns.initTime);
         Assert.True(gc.pumc.powerUP1.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(gc.pudm.enemySide.position, GameObject.Find("Notice11(Clone)").transform.position);
 
-        // Player 2 brings down two of player 1's towers; the next unit at player 1's castle has the
-        // game checked (PlayerAI calls GameCheck), and the round ends after the countdown.
-        BringDown(gc.friendTower1);
-        BringDown(gc.friendTower3);
-        EngineHost.Run(1f);
+        // Player 2's ballistas bring down player 1's three towers; the next unit at player 1's castle
+        // has the game checked (PlayerAI calls GameCheck), and the round ends after the countdown.
+        EngineHost.Run(5f);
+        Assert.True(gc.friendTower1 == null && gc.friendTower2 == null && gc.friendTower3 == null);
         gc.GameCheck();
         EngineHost.Run(6f);
         Assert.Equal("2Player", ActiveScene);
@@ -268,8 +269,8 @@ public class TwoPlayerTests : GameTest
         Assert.Equal("<color=red>DEFEAT</color>", Gui(1).headline.text);
         Assert.Equal("<color=green>VICTORY</color>", Gui(2).headline.text);
         EngineHost.Run(3.1f);
-        Assert.Contains("Towers Destroyed: 0 vs. 2", Shown());
-        Assert.Contains("Towers Destroyed: 2 vs. 0", Shown());
+        Assert.Contains("Towers Destroyed: 0 vs. 3", Shown());
+        Assert.Contains("Towers Destroyed: 3 vs. 0", Shown());
         Assert.Empty(EngineHost.Errors);
     }
 

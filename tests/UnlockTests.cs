@@ -209,11 +209,8 @@ public class UnlockTests : GameTest
     {
         GameObject pointer = null;
         OnScene("StartGame", () => pointer = UnlockScenes.StartGameWithTutorialPointer());
-        Launch();
-        // Nothing in the game counts plays (numTotalPlays is only read), so the test sets the count.
-        GodController.numTotalPlays = plays;
-        Load("StartGame");
-        EngineHost.Step();
+        // Each launch, as a new process on the same saves, counts one play.
+        for (int i = 0; i < plays; i++) { NewProcess(); Launch(); }
         Assert.Equal(shown, pointer.activeInHierarchy);
     }
 
