@@ -91,12 +91,17 @@ public class PreBattleDirector : MonoBehaviour
         adventure.PrepareArmyForCombat();
 
         // The battle scales the enemy by GodController.difficulty and level; the campaign's own
-        // difficulty is copied in (PostBattleDirector does the same afterwards), and a campaign
-        // battle uses the area's enemy level. Mining set its level on the overworld.
+        // difficulty is copied in (PostBattleDirector does the same afterwards), a campaign
+        // battle uses the area's enemy level and a quest battle its step's, doubled the same way.
+        // Mining set its level on the overworld.
         GodController.difficulty = adventure.difficulty;
         if (GodController.battleType == GodController.BattleType.Campaign)
         {
             GodController.level = adventure.GetCurrentCampaignLevel();
+        }
+        else if (GodController.battleType == GodController.BattleType.Quest)
+        {
+            GodController.level = adventure.LoadCurrentArtifactStepCampaign().enemyLevel * 2;
         }
 
         SceneManager.LoadScene("CampaignCombat");

@@ -7,7 +7,8 @@ using static CampaignScenes;
 /// scripts: CampaignPreBattle ("Button-StartBattle", "Button-CONTRACT" and its popup,
 /// "Settings-Button" and its pause window, the army and reserves), the mine's rocks (Resources soldiers/mine/mineRockManager), CampaignPostBattle
 /// (headers Victory/Defeat/Mining/Draw, the end button "button-BackToMain", the chests
-/// chestSpriteUL/UR/C/LL/LR) and CampaignCinema (a TheaterMode registered at data/cinema/NAME,
+/// chestSpriteUL/UR/C/LL/LR), CampaignArtifact (the vault: "Button-StartQuest", "Button-BackToMap")
+/// and CampaignCinema (a TheaterMode registered at data/cinema/NAME,
 /// characters at data/characters/NAME). The battle is BattleScene's, the adventure CampaignScenes'.
 /// </summary>
 public static class CampaignBattleScenes
@@ -128,6 +129,24 @@ public static class CampaignBattleScenes
         c.goodChest = new Sprite { name = "goodchest" };
         c.badChest = new Sprite { name = "badchest" };
         return EngineHost.Wire(c);
+    }
+
+    // ---- CampaignArtifact ----
+
+    /// <summary>The vault: the step's outcome, the artifact's picture, name, description and step, and its two buttons.</summary>
+    public static ArtifactDirector Vault()
+    {
+        GameTest.MainCamera();
+        ArtifactDirector d = new GameObject("ArtifactDirector").AddComponent<ArtifactDirector>();
+        Transform t = d.transform;
+        d.artAcquireText = Label("AcquireText", t, new Vector3(0f, 4f, 0f));
+        d.artName = Label("ArtifactName", t, new Vector3(0f, 3f, 0f));
+        d.artPic = Child("ArtifactPicture", t, new Vector3(0f, 2f, 0f)).AddComponent<SpriteRenderer>();
+        d.artDesc = Label("ArtifactDescription", t, new Vector3(0f, 1f, 0f));
+        d.artProgress = Label("ArtifactProgress", t, new Vector3(0f, 0f, 0f));
+        d.huntButton = GameTest.Button("Button-StartQuest", new Vector3(0f, -2f, 0f), "Button_Restart", t);
+        GameTest.Button("Button-BackToMap", new Vector3(0f, -3f, 0f), "Button_Restart", t);
+        return d;
     }
 
     // ---- CampaignCinema ----

@@ -29,7 +29,8 @@ public class CampaignBattleTests : GameTest
         OnScene("CampaignPreBattle", () => CampaignBattleScenes.PreBattle());
         OnScene("CampaignCombat", BattleScene.Build);
         OnScene("CampaignPostBattle", CampaignBattleScenes.PostBattle);
-        foreach (string scene in new[] { "CampaignOverworld", "CampaignCinema", "CampaignArtifact", "CampaignVictory", "CampaignGameOver", "Unlocks" })
+        OnScene("CampaignArtifact", () => CampaignBattleScenes.Vault());
+        foreach (string scene in new[] { "CampaignOverworld", "CampaignCinema", "CampaignVictory", "CampaignGameOver", "Unlocks" })
             OnScene(scene, () => { });
         return a;
     }
@@ -149,8 +150,8 @@ public class CampaignBattleTests : GameTest
 
     /// <summary>
     /// The campaign's own contracts: the mining boost (20) is refused once the mines are
-    /// depleted, else it is announced on Unlocks; the artifact contracts (19, 22: to the quest's
-    /// last step) need a chosen quest and finish its step at once on the artifact screen.
+    /// depleted, else it is announced on Unlocks; the artifact contracts need a chosen quest and
+    /// win its step at once in the vault (19), or its last step, which completes the hunt (22).
     /// </summary>
     [Theory]
     [InlineData(20, 10, -1, "HIRE", "Unlocks")]
@@ -180,9 +181,11 @@ public class CampaignBattleTests : GameTest
         if (scene == "Unlocks") Assert.Equal("MINING1X", GodController.unlockWHICH);
         if (scene == "CampaignArtifact")
         {
-            Assert.True(GodController.finishedQuestStep);
-            Assert.Equal(1, GodController.latestResult);
-            Assert.Equal(contract == 22 ? 1 : 0, a.currentArtifactStep);
+            EngineHost.Step();
+            Assert.Equal(contract == 22, a.artifacts[0].acquired);
+            Assert.Equal(contract == 22 ? -1 : 0, a.currentArtifactQuest);
+            Assert.Equal(contract == 22 ? 0 : 1, a.currentArtifactStep);
+            Assert.Contains(contract == 22 ? "You have successfully acquired the artifact:" : "1 more steps left to hunt down the artifact.", StartScenes.Shown());
         }
         Assert.Empty(EngineHost.Errors);
     }
@@ -284,25 +287,29 @@ public class CampaignBattleTests : GameTest
     }
 
     /// <summary>
-    /// An artifact quest battle is fought on the quest step (its own champion spawn rates), and
-    /// after it the end button leads to the artifact screen, or to the step's cinema after a win.
+    /// An artifact quest battle is fought on the quest step (its own level and champion spawn
+    /// rates, whatever level the last battle left), and after it the end button leads to the
+    /// vault, which counts a won step or tells of the failure, or to the step's cinema after a win.
     /// </summary>
     [Theory]
-    [InlineData(2, 0, "", "CampaignArtifact")]
-    [InlineData(2, 0, "QuestWon", "CampaignCinema")]
-    [InlineData(0, 2, "QuestWon", "CampaignArtifact")]
-    public void AQuestBattleFightsTheQuestStepThenGoesToTheArtifactOrItsCinema(int enemyDown, int homeDown, string storyWin, string next)
+    [InlineData(2, 0, "", "CampaignArtifact", "1 more steps left to hunt down the artifact.")]
+    [InlineData(2, 0, "QuestWon", "CampaignCinema", null)]
+    [InlineData(0, 2, "QuestWon", "CampaignArtifact", "Your attempts to acquire the artifact have failed... for now.")]
+    public void AQuestBattleFightsTheQuestStepThenGoesToTheArtifactOrItsCinema(int enemyDown, int homeDown, string storyWin, string next, string outcome)
     {
         Adventure a = StartCampaign(1);
         Campaign quest = a.artifacts[0].steps[0];
         quest.friendlyChampSpawnrateBonus = new[] { 5, 6, 7 };
         quest.storyRefWin = storyWin;
         quest.mapLevel = "Map0";
+        quest.enemyLevel = 2;
         a.currentArtifactQuest = 0;
         a.currentArtifactStep = 0;
+        GodController.level = 6;
 
         GameController gc = StartBattle(GodController.BattleType.Quest);
         EngineHost.Step();
+        Assert.Equal(4, GodController.level);
         Assert.Equal(new[] { 5, 6, 7 }, new[] { gc.friendTower1, gc.friendTower2, gc.friendTower3 }.Select(t => Tower(t).championSpawnRate));
         TowersFall(gc, enemyDown, homeDown);
         RunUntil(() => ActiveScene != "CampaignCombat", 8f);
@@ -313,6 +320,73 @@ public class CampaignBattleTests : GameTest
 
         Assert.Equal(next, ActiveScene);
         if (next == "CampaignCinema") Assert.Equal("QuestWon", GodController.cinemaName);
+        else
+        {
+            EngineHost.Step();
+            Assert.Contains(outcome, StartScenes.Shown());
+            Assert.Equal(outcome.StartsWith("1 more") ? 1 : 0, a.currentArtifactStep);
+        }
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>
+    /// An artifact hunt: Find Artifacts opens the vault on the next artifact; each step is fought
+    /// from the vault, a won step counted there (the map shows the hunt's step); after the last
+    /// step the artifact is owned, its stats in the army and its skill listed, and saved.
+    /// </summary>
+    [Fact]
+    public void FindArtifactsOpensTheVaultAndAHuntWonStepByStepEndsWithTheArtifactOwned()
+    {
+        Adventure a = StartCampaign(1);
+        OverWorldDirector map = null;
+        OnScene("CampaignOverworld", () => map = CampaignScenes.Overworld());
+        Load("CampaignOverworld");
+        Artifact art = a.artifacts[0];
+        art.weapon = 2;
+        art.skillNum = 5;
+        foreach (Campaign step in art.steps) step.mapLevel = "Map0";
+        int weapon = a.army.weapon;
+        Assert.DoesNotContain(5, a.skillsList);
+
+        for (int step = 0; step < 2; step++)
+        {
+            map.FindArtifacts();
+            EngineHost.Step();
+            EngineHost.Step();
+            Assert.Equal("CampaignArtifact", ActiveScene);
+            Assert.Equal(0, a.currentArtifactQuest);
+            Assert.Contains(art.artifactName, StartScenes.Shown());
+            Assert.Contains((step + 1) + "/2", StartScenes.Shown());
+            Tap("Button-StartQuest");
+            EngineHost.Step();
+            EngineHost.Run(0.2f);
+            Tap("Button-StartBattle");
+            EngineHost.Step();
+            EngineHost.Step();
+            TowersFall(GameController.current, 2, 0);
+            RunUntil(() => ActiveScene != "CampaignCombat", 8f);
+            UntilEndButton();
+            Tap("button-BackToMain");
+            EngineHost.Step();
+            EngineHost.Step();
+            if (step == 0)
+            {
+                Assert.Contains("1 more steps left to hunt down the artifact.", StartScenes.Shown());
+                Tap("Button-BackToMap");
+                EngineHost.Step();
+                Assert.Equal(art.artifactName + "\n(2 of 2)", map.artifactName.text);
+            }
+        }
+
+        Assert.Contains("You have successfully acquired the artifact:", StartScenes.Shown());
+        Assert.DoesNotContain("Button-StartQuest", Scenes.ButtonsOnScreen());
+        NewProcess();
+        CampaignScenes.Adventure("TestCampaign", 1, 0, 1);
+        Adventure b = CampaignScenes.Start();
+        Assert.True(b.artifacts[0].acquired);
+        Assert.Equal(weapon + 2, b.army.weapon);
+        Assert.Contains(5, b.skillsList);
+        Assert.Equal(-1, b.currentArtifactQuest);
         Assert.Empty(EngineHost.Errors);
     }
 
