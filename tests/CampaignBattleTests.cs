@@ -185,7 +185,7 @@ public class CampaignBattleTests : GameTest
             Assert.Equal(contract == 22, a.artifacts[0].acquired);
             Assert.Equal(contract == 22 ? -1 : 0, a.currentArtifactQuest);
             Assert.Equal(contract == 22 ? 0 : 1, a.currentArtifactStep);
-            Assert.Contains(contract == 22 ? "You have successfully acquired the artifact:" : "1 more steps left to hunt down the artifact.", StartScenes.Shown());
+            Assert.Contains(contract == 22 ? "You have successfully acquired the artifact:" : "1 more steps left to hunt down the artifact.", Scenes.TextsOnScreen());
         }
         Assert.Empty(EngineHost.Errors);
     }
@@ -323,7 +323,7 @@ public class CampaignBattleTests : GameTest
         else
         {
             EngineHost.Step();
-            Assert.Contains(outcome, StartScenes.Shown());
+            Assert.Contains(outcome, Scenes.TextsOnScreen());
             Assert.Equal(outcome.StartsWith("1 more") ? 1 : 0, a.currentArtifactStep);
         }
         Assert.Empty(EngineHost.Errors);
@@ -355,8 +355,8 @@ public class CampaignBattleTests : GameTest
             EngineHost.Step();
             Assert.Equal("CampaignArtifact", ActiveScene);
             Assert.Equal(0, a.currentArtifactQuest);
-            Assert.Contains(art.artifactName, StartScenes.Shown());
-            Assert.Contains((step + 1) + "/2", StartScenes.Shown());
+            Assert.Contains(art.artifactName, Scenes.TextsOnScreen());
+            Assert.Contains((step + 1) + "/2", Scenes.TextsOnScreen());
             Tap("Button-StartQuest");
             EngineHost.Step();
             EngineHost.Run(0.2f);
@@ -371,14 +371,14 @@ public class CampaignBattleTests : GameTest
             EngineHost.Step();
             if (step == 0)
             {
-                Assert.Contains("1 more steps left to hunt down the artifact.", StartScenes.Shown());
+                Assert.Contains("1 more steps left to hunt down the artifact.", Scenes.TextsOnScreen());
                 Tap("Button-BackToMap");
                 EngineHost.Step();
                 Assert.Equal(art.artifactName + "\n(2 of 2)", map.artifactName.text);
             }
         }
 
-        Assert.Contains("You have successfully acquired the artifact:", StartScenes.Shown());
+        Assert.Contains("You have successfully acquired the artifact:", Scenes.TextsOnScreen());
         Assert.DoesNotContain("Button-StartQuest", Scenes.ButtonsOnScreen());
         NewProcess();
         CampaignScenes.Adventure("TestCampaign", 1, 0, 1);
