@@ -331,9 +331,9 @@ public class Adventure : MonoBehaviour {
 	}
 
 	public Artifact LoadCurrentArtifact(){
-		// The last slot, index MAXARTIFACTS-1, is never returned here even when it is the active
-		// quest.
-		if(currentArtifactQuest < MAXARTIFACTS-1 && currentArtifactQuest != -1){
+		// Returns the active quest's artifact, including the last slot, or null when no quest is
+		// active.
+		if(currentArtifactQuest < MAXARTIFACTS && currentArtifactQuest != -1){
 			return artifacts[currentArtifactQuest];
 		}		
 		return null;
