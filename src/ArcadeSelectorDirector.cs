@@ -280,6 +280,9 @@ public class ArcadeSelectorDirector : MonoBehaviour {
 				GodController.arcadeArmy = GodController.PREFABarcadeArmy = selection;
 				selectPortrait.sprite = choices[selection].armyPic;
 				PlayerPrefs.SetInt("PREFABarcadearmy", selection);
+				if (skinselection >= choices[selection].skinchoices.Length) {
+					skinselection = 0;
+				}
 				armyPortrait.sprite = null;
 				armyDescription.text = string.Empty;
 		 	 	phase = 2;

@@ -85,6 +85,22 @@ public class ArcadeTests : GameTest
         NoErrors();
     }
 
+    [Fact]
+    public void AnArmyWithFewerSkinsThanTheSavedSkinIndexOpensOnItsFirstSkin()
+    {
+        SaveUnlocks(1, 1);
+        PlayerPrefs.SetInt("PREFABarcadeskin", 1);
+        Launch();
+        Load("ArcadeSelector");
+        EngineHost.Step();
+        ArcadeSelectorDirector s = Object.FindObjectOfType<ArcadeSelectorDirector>();
+        s.RightButton();
+        s.SelectButton();
+        Assert.Equal("Select Skin:", s.headerText.text);
+        Assert.Equal("Goblin Raiders", s.armyName.text);
+        NoErrors();
+    }
+
     // ---- 2. the shop between levels ----
 
     [Fact]
