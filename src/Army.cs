@@ -501,7 +501,7 @@ public class Army : MonoBehaviour
 	public int GetArmyCombatLevel()
 	{
 			// normalized to 10
-		return Mathf.CeilToInt((speed*4+hitpoints*4+critical*4+weapon*4+armor*4+blues*4+greens*4+yellows*4+reds*4)/9);
+		return Mathf.CeilToInt((speed*4+hitpoints*4+critical*4+weapon*4+armor*4+blues*4+greens*4+yellows*4+reds*4)/9f);
 	}
 	
 	public int GetGoldFindBonus(int amt)
