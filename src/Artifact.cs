@@ -80,6 +80,9 @@ public class Artifact : MonoBehaviour
 		isLost			= a.isLost;
 		artifactName    = a.artifactName;
 		description 	= a.description;
+		shortDesc		= a.shortDesc;
+		isGeneric		= a.isGeneric;
+		hasSkill		= a.hasSkill;
 		effect			= a.effect;
 		image			= a.image;
         speed           = a.speed;
