@@ -129,7 +129,7 @@ public class AudioDirector : MonoBehaviour
     public void PlayMusic(string musicName, bool loops)
     {
         // Asking for the track already playing does nothing, so it does not restart.
-        if (musicName != currentMusic)
+        if (musicName != currentMusic || fader)
         {
             nextMusic = musicName;
             musicLoop = loops;
