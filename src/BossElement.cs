@@ -154,7 +154,7 @@ public class BossElement : MonoBehaviour {
 
 		// A roll in the top crit range doubles, e.g. dmg 10, crit 3: rolls 7 to 10 become 14 to
 		// 20. Other rolls play a miss sound.
-		if (actualDamage >= dmg - crit) { actualDamage *= 2; }
+		if (actualDamage >= dmg - crit) { if (dmgType != 3) { actualDamage *= 2; } }
         else {
             if (missSounds.Length > 0) { AudioDirector.current.PlaySound(missSounds[Random.Range(0, missSounds.Length)]); }
         }
