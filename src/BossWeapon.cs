@@ -371,9 +371,9 @@ public class BossWeapon : MonoBehaviour
     {
         Vector3 target = launchedBullet.transform.position + (Vector3.down * 1);
 
-        // Here friendCol is indexed by towerRow directly, unlike HurtTower which uses towerRow-1;
+        // Here friendCol is indexed by towerRow-1, as in HurtTower;
         // an empty lane gets bullet type 4 with bulletDmgForEmptyTower.
-        if(GodController.friendCol[towerRow] < 1)
+        if(GodController.friendCol[towerRow-1] < 1)
         {
             bc.Clone(GodController.EnemyBulletStats[4]);
             bc.damage = bulletDmgForEmptyTower;
