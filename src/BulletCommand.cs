@@ -76,6 +76,7 @@ public class BulletCommand : MonoBehaviour {
 			match3FX.SetActive (false);
 		}
 		CancelInvoke ();
+		startFade = false;
 		if (creator != null) {
 			bonus = 0;
 
@@ -204,7 +205,7 @@ public class BulletCommand : MonoBehaviour {
 
 	public int LockDie() {
 		boxCol.size = colliderSizeOriginal;
-		if (creator != null) {
+		if (dc != null) {
 			// creator != null does not prove dc is cached, e.g. when creator was set in
 			// OnTriggerEnter, so the else branch fetches it first.
 			return dc.RaiseBarrier ();
@@ -219,7 +220,7 @@ public class BulletCommand : MonoBehaviour {
 	}
 
 	public int GetSide() {
-		if (creator != null) {
+		if (dc != null) {
 			return dc.diceNum;
 		} else {
 			SetDiceController ();
