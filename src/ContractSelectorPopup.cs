@@ -244,9 +244,8 @@ public class ContractSelectorPopup : MonoBehaviour
 			contractBGpic.sprite = null;
 		}
 
-		// The hired banner shows for any value above -1, including 0, while HandleHire blocks only
-		// on values above 0.
-		if (GodController.GAMEUNLOCK.contractUsed[contractNum] > -1)
+		// The hired banner shows for values above 0, the same values on which HandleHire blocks.
+		if (GodController.GAMEUNLOCK.contractUsed[contractNum] > 0)
 		{
 			hiredText.SetActive(true);
 		}
