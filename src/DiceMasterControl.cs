@@ -261,7 +261,7 @@ public class DiceMasterControl : MonoBehaviour {
 
         // A power-up is rolled only when the die just set belongs to the matched colour group;
         // then selectSound[maxMatch - 2] picks the sound, index 0 for a pair and 1 for three.
-        if (GodController.BulletStats[GetSideDecalNum(side)].colorGroup == newPowerup)
+        if (maxMatch > 1 && GodController.BulletStats[GetSideDecalNum(side)].colorGroup == newPowerup)
         {
             puc.RollForPowerUp(maxMatch);
             AudioDirector.current.PlaySoundUnlimited(selectSound[maxMatch-2]);
