@@ -2476,6 +2476,7 @@ public class GameController : MonoBehaviour {
         }
         // Check if we meet minimums for bullet stuff
         if (intervalTimer >= usedInterval) {
+            intervalTimer = 0f;
             // Randomly Launch Enemy Bullets
             if ((GodController.gameType == GodController.GameType.Arcade) || (GodController.gameType == GodController.GameType.Campaign)) {
                 if (GodController.CheckBulletCount(counterattack)) {
