@@ -35,7 +35,7 @@ public class GameOverControl : MonoBehaviour
 			Invoke("ShowBossBeam", 1f);
 			AudioDirector.current.PlayMusic("postbattle", true);
 			backgroundTypes[0].SetActive(true);
-			GameOver1();
+			VictorySequence1A();
 		}
 		else
 		{

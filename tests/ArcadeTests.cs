@@ -485,7 +485,7 @@ public class ArcadeTests : GameTest
         NoErrors();
     }
 
-    /// <summary>Level 40 won: GameOver as a win; its buttons go through FreeChests, or the first Normal win through Unlocks "ARCHARD".</summary>
+    /// <summary>Level 40 won: GameOver plays the victory sequence (its own Winwood award) before the scores; its buttons go through FreeChests, or the first Normal win through Unlocks "ARCHARD".</summary>
     [Theory]
     [InlineData(1, false, "HighScoresButton", "Unlocks")]
     [InlineData(1, true, "MainMenuButton", "StartGame")]
@@ -496,13 +496,14 @@ public class ArcadeTests : GameTest
         Launch();
         NewRun(difficulty);
         WinLevel(40, 0, 90f, 100, 100);
-        EngineHost.Run(10f);
+        EngineHost.Run(20f);
 
         Assert.Equal("GameOver", ActiveScene);
         Assert.True(GodController.hasWon);
         Assert.Equal(100000 * (difficulty + 1), GodController.arcScore);
         Assert.Equal((100 + 5) * (difficulty + 1) * 40, GodController.upgradeResource.gold);
         Assert.Equal(difficulty + 1, GodController.upgradeResource.bossbeam);
+        Assert.Equal(2 * (difficulty + 1), GodController.upgradeResource.winwood);
         Assert.True(GodController.GAMEUNLOCK.CheckUnlocked(1) > 0);
         Assert.True(Object.FindObjectOfType<GameOverControl>().facebookShareButton.activeSelf);
 
