@@ -262,7 +262,8 @@ public class PlayerAI : MonoBehaviour
         }
         else if (!battling && lastBattling)
         {
-            if (animator) lastBattling = false;
+            if (animator) animator.SetBool("inBattle", false);
+            lastBattling = false;
         }
 
         RaycastCheck();
@@ -533,7 +534,7 @@ public class PlayerAI : MonoBehaviour
 
             if (newDmg >= dmg - crit)
             {
-                newDmg *= 2;
+                if (dmgType != 3) newDmg *= 2;
 
                 if (hitFX != null)
                 {

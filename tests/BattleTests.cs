@@ -555,10 +555,10 @@ public class BattleTests : GameTest
         switch (effect)
         {
             case "armor":
-                // +3 armor takes 3 + 1 more off a hit: an exact 20 that crits is 40 - 4.
+                // +3 armor takes 3 + 1 more off a hit: an exact 20 (never doubled) is 20 - 4.
                 u.InfectUnit(Spell("dice-ARMORup"), true);
                 u.Damage(20, 0, null, 3);
-                Assert.Equal(100f - 36f, u.hp);
+                Assert.Equal(100f - 16f, u.hp);
                 Assert.True(u.healthAnim.armorFX.enabled);
                 break;
             case "speed":
@@ -568,12 +568,12 @@ public class BattleTests : GameTest
                 Assert.Equal(2.1f, body.velocity.y, 3);
                 break;
             case "heal":
-                // +5 every 2 seconds, never above the unit's full health (an exact 10 that crits takes 20).
+                // +5 every 2 seconds, never above the unit's full health (an exact 10 takes 10).
                 u.Damage(10, 0, null, 3);
-                Assert.Equal(80f, u.hp);
+                Assert.Equal(90f, u.hp);
                 u.InfectUnit(Spell("dice-HEALTHup"), true);
                 EngineHost.Run(1f);
-                Assert.Equal(85f, u.hp);
+                Assert.Equal(95f, u.hp);
                 EngineHost.Run(8f);
                 Assert.Equal(100f, u.hp);
                 break;
