@@ -9,6 +9,7 @@ public class PopupWindowController : MonoBehaviour
 	public void WritePopup(string header, Color headerColor, string body, bool tutPopup, int which)
 	{
 		this.headerText.text = header;
+		this.headerText.color = headerColor;
 		this.bodyText.text = body;
 		this.whichTut = which;
         if (tutPopup) {
