@@ -132,10 +132,11 @@ public class PostBattleDirector : MonoBehaviour
                                 }
                                 else if(OverWorldDataLoader.camp.adventure.campaignPointer == 2 && OverWorldDataLoader.camp.adventure.campaign[OverWorldDataLoader.camp.adventure.campaignPointer-1].victoryCondition == 1)
                                 {
-                                    // This load is not followed by a return, so the load below
-                                    // still runs in the same frame and picks the scene.
                                     OverWorldDataLoader.camp.adventure.CheckForCinemaAfterWin();                                   
                                     UnityEngine.SceneManagement.SceneManager.LoadScene("CampaignCinema");
+                                    // Return so the load below cannot run in the same frame
+                                    // and replace the cinema.
+                                    return;
                                 }
                             }
 
