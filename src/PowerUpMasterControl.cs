@@ -883,7 +883,7 @@ public class PowerUpMasterControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Restores the slot icons from the stored slots when the scene starts. Friendly slots show an
+	/// Restores the slot icons from the stored slots when the scene starts. A slot shows an
 	/// icon only when the name is set and spriteNum is not negative.
 	/// </summary>
 	void InitPowerHUD()
@@ -930,7 +930,7 @@ public class PowerUpMasterControl : MonoBehaviour {
 		}
 		else
 		{
-			if(GodController.epowerUP1bns.name != null)
+			if(GodController.epowerUP1bns.name != null && GodController.epowerUP1bns.spriteNum >=0)
 			{
 				powerUP1.GetComponent<SpriteRenderer>().enabled = true;
 				powerUP1.GetComponent<SpriteRenderer>().sprite = GameController.current.powerUpSprites[GodController.epowerUP1bns.spriteNum];
@@ -939,7 +939,7 @@ public class PowerUpMasterControl : MonoBehaviour {
 			{
 				powerUP1.GetComponent<SpriteRenderer>().enabled = false;
 			}
-			if(GodController.epowerUP2bns.name != null)
+			if(GodController.epowerUP2bns.name != null && GodController.epowerUP2bns.spriteNum >=0)
 			{
 				powerUP2.GetComponent<SpriteRenderer>().enabled = true;
 				powerUP2.GetComponent<SpriteRenderer>().sprite = GameController.current.powerUpSprites[GodController.epowerUP2bns.spriteNum];
@@ -948,7 +948,7 @@ public class PowerUpMasterControl : MonoBehaviour {
 			{
 				powerUP2.GetComponent<SpriteRenderer>().enabled = false;
 			}
-			if(GodController.epowerUP3bns.name != null)
+			if(GodController.epowerUP3bns.name != null && GodController.epowerUP3bns.spriteNum >=0)
 			{
 				powerUP3.GetComponent<SpriteRenderer>().enabled = true;
 				powerUP3.GetComponent<SpriteRenderer>().sprite = GameController.current.powerUpSprites[GodController.epowerUP3bns.spriteNum];
@@ -957,7 +957,7 @@ public class PowerUpMasterControl : MonoBehaviour {
 			{
 				powerUP3.GetComponent<SpriteRenderer>().enabled = false;
 			}
-			if(GodController.epowerUP4bns.name != null)
+			if(GodController.epowerUP4bns.name != null && GodController.epowerUP4bns.spriteNum >=0)
 			{
 				powerUP4.GetComponent<SpriteRenderer>().enabled = true;
 				powerUP4.GetComponent<SpriteRenderer>().sprite = GameController.current.powerUpSprites[GodController.epowerUP4bns.spriteNum];
