@@ -101,7 +101,7 @@ public class Rune : MonoBehaviour
 			if (uses != -1000) {
 				uses--;
 			}
-			if (uses < 1) {
+			if (uses != -1000 && uses < 1) {
 				GetComponent<SpriteRenderer> ().sprite = null;
 				parentTrap.StartKillTrap ();
 			}
