@@ -221,6 +221,11 @@ public class SkillSelectorPopup : MonoBehaviour
 
     private void ShowSkillDescription()
     {
+        if (skillind < 0)
+        {
+            skillDescriptionText.text = "";
+            return;
+        }
         skillDescriptionText.text = skillIndex.FindSkillDescription(skillPortraits[skillind].skillNum);
     }
 

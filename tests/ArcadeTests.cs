@@ -193,6 +193,23 @@ public class ArcadeTests : GameTest
     }
 
     [Fact]
+    public void TheSkillPickerGoesOnToAnEmptySlotWithOneSkillUnlocked()
+    {
+        SaveUnlocks(25, 999);
+        PlayerPrefs.SetString("UPGRADEskillunlocks", "17");
+        Launch();
+        NewRun(0);
+        ShopAfterLevel(6, 200);
+        Tap("Button-SKILLS");
+        EngineHost.Step();
+        Tap("NextButton");
+        SkillSelectorPopup p = Object.FindObjectOfType<SkillSelectorPopup>();
+        Assert.Equal("<color=yellow>Select Second Skill:</color>", p.headerText.text);
+        Assert.Equal("", p.skillDescriptionText.text);
+        NoErrors();
+    }
+
+    [Fact]
     public void ContractsHireFromTheShopAndHelpLaunchesTheTrapLesson()
     {
         PlayerPrefs.SetString("CONTRACTqty", "2");
