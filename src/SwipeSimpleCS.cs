@@ -151,7 +151,7 @@ public class SwipeSimpleCS : MonoBehaviour {
 				tv.touchStart = tempVec3;
 				
 				//store ts in touchlist
-				touchList.Add(touch.fingerId, tv);
+				touchList[touch.fingerId] = tv;
 				
 				//create test beacon
 				Instantiate(beacon, tv.touchStart, Quaternion.identity);
