@@ -30,10 +30,10 @@ public class TextMeshFader : MonoBehaviour {
 	void Update () {
 		if(Time.time >= startTime)
 		{
-			// Because startTime already includes waitToStart, adding it back makes delta begin at
-			// waitToStart rather than at zero.
-			float delta =  Time.time-startTime+waitToStart;
-			// With timeToFade 2 and waitToStart 0.5, alpha is 0.75 on the first fading frame. It
+			// Because startTime already includes waitToStart, delta is measured from the end of the
+			// wait and begins at zero.
+			float delta =  Time.time-startTime;
+			// With timeToFade 2 and waitToStart 0.5, alpha is 1 on the first fading frame. It
 			// keeps falling below zero afterwards and is never clamped.
 			alpha = (timeToFade - delta)/timeToFade;
 			meshy.material.color = new Color(TextColor.r,TextColor.g,TextColor.b, alpha);
