@@ -238,9 +238,11 @@ public class TimedChest : MonoBehaviour {
         }
         // Marked opened before the close, so reloading the scene starts a new chest instead of
         // paying out again.
-        GodController.lastFreeChestState = 1; //opened
-        PlayerPrefs.SetInt("lastFreeChestState",1); //opened
-        PlayerPrefs.Save();
+        if (!freeChest && !tutChest) {
+            GodController.lastFreeChestState = 1; //opened
+            PlayerPrefs.SetInt("lastFreeChestState",1); //opened
+            PlayerPrefs.Save();
+        }
         chestState = 1;
         // Timed chests close themselves: after 10s for contracts, after 4s otherwise.
         if (!freeChest && !tutChest) {

@@ -356,6 +356,8 @@ public class StoreTests : GameTest
             if (chest.contractChests.activeSelf) EngineHost.Tap(Camera.main.WorldToScreenPoint(chest.contractChests.transform.position));
             Assert.True(Rewards() > before);
         }
+        // The start screen's timed chest, still waiting, is left as it was.
+        Assert.Equal(0, PlayerPrefs.GetInt("lastFreeChestState"));
         d.HandleContinue();
         EngineHost.Run(0.1f);
         Assert.Equal("ArcadeGo", ActiveScene);
