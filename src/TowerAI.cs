@@ -337,7 +337,7 @@ public class TowerAI : MonoBehaviour
         DisplayTowerDamage();
         DisplayTowerHealth();
 
-        if (hp <= 0)
+        if (hp <= 0 && !IsInvoking("LaunchDeathFX"))
         {
             // A tower brought down by a fireball (attacker 99) earns the fireball medal.
             if (attacker==99)
