@@ -56,34 +56,34 @@ public class OWArmyPreContainer : MonoBehaviour {
 	}
 	
 	void WriteValues(){
-		bool flag = false;
-		bool flag2 = false;
+		bool countsChanged = false;
+		bool countsMoving = false;
 		// Positive delta means the shown count is above the live count, as after losses.
 		int delta = tempCol[0]- OverWorldDataLoader.camp.adventure.army.col1num;
 		
 		if(delta != 0){
 			CheckDelta(delta, 0);
-			flag = true; flag2 = true;
+			countsChanged = true; countsMoving = true;
 		}
 			
 		delta = tempCol[1]- OverWorldDataLoader.camp.adventure.army.col2num;
 		
 		if(delta != 0){
 			CheckDelta(delta, 1);
-			flag = true;flag2 = true;
+			countsChanged = true;countsMoving = true;
 		}
 			
 		delta = tempCol[2]- OverWorldDataLoader.camp.adventure.army.col3num;
 		
 		if(delta!=0){
 			CheckDelta(delta, 2);
-			flag = true;flag2 = true;
+			countsChanged = true;countsMoving = true;
 		}
 		
-		if(flag)WriteText(armyText, tempCol[0].ToString()+" | "+tempCol[1].ToString()+" | "+tempCol[2].ToString(), Color.white);
+		if(countsChanged)WriteText(armyText, tempCol[0].ToString()+" | "+tempCol[1].ToString()+" | "+tempCol[2].ToString(), Color.white);
 		// Only when nothing moved this frame and all three live columns are zero, so the countdown
 		// finishes before the defeat text appears.
-		if( !flag2 &&
+		if( !countsMoving &&
 			OverWorldDataLoader.camp.adventure.army.col1num == 0 &&
 			OverWorldDataLoader.camp.adventure.army.col2num == 0 &&
 			OverWorldDataLoader.camp.adventure.army.col3num == 0){

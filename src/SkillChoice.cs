@@ -36,7 +36,7 @@ public class SkillChoice
 
 	public void HighlightPortrait(int phase, string faction)
 	{
-		bool flag = false;
+		bool picked = false;
 		// Loops over friendlySkills' length for both factions, so enemySkills must be at least as
 		// long.
 		for (int i = 0; i < GodController.friendlySkills.Length; i++)
@@ -66,10 +66,10 @@ public class SkillChoice
 				{
 					this.skillport.ShowLocks(true, false, this.unlocked);
 				}
-				flag = true;
+				picked = true;
 			}
 		}
-		if (!flag)
+		if (!picked)
 		{
 			// For example, phase 3 gives a threshold of 1, so categories 2 and 3 get the middle
 			// flag. Higher categories keep whatever lock display they already had.
