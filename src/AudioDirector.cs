@@ -128,7 +128,8 @@ public class AudioDirector : MonoBehaviour
     // begin playing music channel
     public void PlayMusic(string musicName, bool loops)
     {
-        // Asking for the track already playing does nothing, so it does not restart.
+        // Asking for the track already playing does nothing, so it does not restart; during a fade
+        // the request replaces the track the fade leads to.
         if (musicName != currentMusic || fader)
         {
             nextMusic = musicName;
