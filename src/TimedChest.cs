@@ -236,16 +236,14 @@ public class TimedChest : MonoBehaviour {
         if (whichQuality > 3 && !isspecial) {
             AudioDirector.current.PlayEnchant();
         }
-        // Marked opened before the close, so reloading the scene starts a new chest instead of
-        // paying out again.
+        chestState = 1;
         if (!freeChest && !tutChest) {
+            // Marked opened before the close, so reloading the scene starts a new chest instead of
+            // paying out again.
             GodController.lastFreeChestState = 1; //opened
             PlayerPrefs.SetInt("lastFreeChestState",1); //opened
             PlayerPrefs.Save();
-        }
-        chestState = 1;
-        // Timed chests close themselves: after 10s for contracts, after 4s otherwise.
-        if (!freeChest && !tutChest) {
+            // Timed chests close themselves: after 10s for contracts, after 4s otherwise.
             if (isspecial) {
                 Invoke("HandleButton",10f);
             }
