@@ -10,7 +10,7 @@ public class AnimationWait : MonoBehaviour {
 	/// </summary>
 	private void Awake() {
 		anim = GetComponent<Animator>();
-		anim.StopPlayback();
+		anim.enabled = false;
 	}
 
 	// Use this for initialization
@@ -19,7 +19,7 @@ public class AnimationWait : MonoBehaviour {
 	}
 
 	private void GoTime() {
-		anim.StartPlayback();
+		anim.enabled = true;
 		anim.SetBool("playing",true);
 		Debug.Log("OPLAYING");
 	}

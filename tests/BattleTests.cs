@@ -512,6 +512,19 @@ public class BattleTests : GameTest
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>An animation under AnimationWait is held from the scene's start until its wait time is up, then plays.</summary>
+    [Fact]
+    public void AnAnimationIsHeldUntilItsWaitTimeThenPlays()
+    {
+        GameObject fx = new GameObject("TowerFX");
+        Animator anim = fx.AddComponent<Animator>();
+        fx.AddComponent<AnimationWait>().waitTime = 1f;
+        EngineHost.Run(0.5f);
+        Assert.False(anim.enabled);
+        EngineHost.Run(1f);
+        Assert.True(anim.enabled && anim.GetBool("playing"));
+    }
+
     // ---- a spell's effect on a unit
 
     /// <summary>A friendly soldier from the towers' prefab, alone at the right edge of row 3.</summary>

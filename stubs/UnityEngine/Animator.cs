@@ -9,14 +9,11 @@ namespace UnityEngine
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public float speed = 1f;
-        public bool isPlayingBack { get; private set; }
 
         public void SetInteger(string name, int value) { ints[name] = value; }
         public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-        public void StartPlayback() { isPlayingBack = true; }
-        public void StopPlayback() { isPlayingBack = false; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(string.Empty); }
     }
 }
